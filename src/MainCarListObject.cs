@@ -53,7 +53,7 @@ public class MainCarListObject : MonoBehaviour {
     currentData = GetTransform(prevIndex).GetComponent<CarListItem>().GetData();
 
     btnBuyObject.SetActive(!currentData.own);    
-    if (!currentData.own && GameManager.Instance.CheckSaleCar(currentData) != SaleState.NONE) {
+    if (!currentData.own && GameManager.Instance.CheckSaleCar(currentData) != CarSaleType.NONE) {
       saleMarkObj.SetActive(true);      
       MoveSaleMark();     
     } else {
@@ -122,7 +122,7 @@ public class MainCarListObject : MonoBehaviour {
       }
 
       btnBuyObject.SetActive(!currentData.own);      
-      if (!currentData.own && GameManager.Instance.CheckSaleCar(currentData) != SaleState.NONE) {
+      if (!currentData.own && GameManager.Instance.CheckSaleCar(currentData) != CarSaleType.NONE) {
         saleMarkObj.SetActive(true);        
         MoveSaleMark();        
       } else {

@@ -1,0 +1,94 @@
+// Stand-in for the Android Native plugin's AdMob controller: banners and interstitials are recorded
+// (public lists and counters), nothing is shown; banners load and interstitials close on the next frame.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum GADBannerSize { BANNER, FULL_BANNER, MEDIUM_RECTANGLE }
+
+public class GoogleMobileAdBanner {
+	public int id;
+	public GADBannerSize size;
+	public TextAnchor anchor;
+	public int x;
+	public int y;
+	public bool IsLoaded;
+	public bool IsOnScreen;
+	public Action<GoogleMobileAdBanner> OnLoadedAction;
+
+	public void Show() {
+		IsOnScreen = true;
+	}
+
+	public void Hide() {
+		IsOnScreen = false;
+	}
+
+	public void SetBannerPosition(int x, int y) {
+		this.x = x;
+		this.y = y;
+	}
+}
+
+public class AndroidAdMobController : SA_Singleton<AndroidAdMobController> {
+	public string bannersUnitId;
+	public string interstisialsUnitId;
+	public List<string> keywords = new List<string>();
+	public List<GoogleMobileAdBanner> banners = new List<GoogleMobileAdBanner>();
+	public int interstitialLoadRequests;
+	public bool isInterstitialLoaded;
+	public int interstitialsShown;
+	int nextBannerId = 1;
+
+	public void Init(string bannerUnitId) {
+		bannersUnitId = bannerUnitId;
+	}
+
+	public void SetInterstisialsUnitID(string unitId) {
+		interstisialsUnitId = unitId;
+	}
+
+	public void AddKeyword(string keyword) {
+		keywords.Add(keyword);
+	}
+
+	public GoogleMobileAdBanner CreateAdBanner(TextAnchor anchor, GADBannerSize size) {
+		return AddBanner(new GoogleMobileAdBanner { anchor = anchor, size = size });
+	}
+
+	public GoogleMobileAdBanner CreateAdBanner(int x, int y, GADBannerSize size) {
+		return AddBanner(new GoogleMobileAdBanner { x = x, y = y, size = size });
+	}
+
+	GoogleMobileAdBanner AddBanner(GoogleMobileAdBanner banner) {
+		banner.id = nextBannerId++;
+		banners.Add(banner);
+		Later(() => {
+			if (!banners.Contains(banner)) {
+				return;
+			}
+			banner.IsLoaded = true;
+			banner.IsOnScreen = true;
+			banner.OnLoadedAction?.Invoke(banner);
+		});
+		return banner;
+	}
+
+	public void DestroyBanner(int id) {
+		banners.RemoveAll(b => b.id == id);
+	}
+
+	public void LoadInterstitialAd() {
+		interstitialLoadRequests++;
+		isInterstitialLoaded = true;
+	}
+
+	public void ShowInterstitialAd() {
+		if (!isInterstitialLoaded) {
+			return;
+		}
+		isInterstitialLoaded = false;
+		interstitialsShown++;
+		Later(() => dispatchEvent("on_interstitial_ad_closed"));
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for the Android Native plugin's local notifications: scheduled notifications are kept
+// in the public list `scheduled`; nothing is shown.
+using System.Collections.Generic;
+
+public class LocalNotificationTemplate {
+	public int id;
+	public string title;
+	public string message;
+	public int seconds;
+}
+
+public class AndroidNotificationManager : SA_Singleton<AndroidNotificationManager> {
+	public List<LocalNotificationTemplate> scheduled = new List<LocalNotificationTemplate>();
+	int lastId;
+
+	public int ScheduleLocalNotification(string title, string message, int seconds) {
+		scheduled.Add(new LocalNotificationTemplate { id = ++lastId, title = title, message = message, seconds = seconds });
+		return lastId;
+	}
+
+	public void CancelAllLocalNotifications() {
+		scheduled.Clear();
+	}
+}

@@ -1,0 +1,14 @@
+// Stand-in for NGUI's input components (NGUI 3.x UI kit): UICamera, UIInput, UIButtonScale.
+// They only keep their values; the host delivers taps itself.
+using UnityEngine;
+
+public class UICamera : MonoBehaviour {
+	public LayerMask eventReceiverMask = -1;
+}
+
+public class UIInput : MonoBehaviour {
+	public string value = "";
+}
+
+public class UIButtonScale : MonoBehaviour {
+}

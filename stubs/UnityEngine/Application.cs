@@ -1,0 +1,19 @@
+// Stand-in for UnityEngine.Application (Unity engine): a Linux player with a network; LoadLevel/LoadLevelAsync load a
+// scene through the builder registered with Engine.RegisterScene at the end of the frame; OpenURL and Quit are logged.
+namespace UnityEngine {
+	public static class Application {
+		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static string loadedLevelName => Engine.sceneName;
+
+		public static void LoadLevel(string name) => Engine.pendingScene = name;
+		public static void LoadLevelAsync(string name) => Engine.pendingScene = name;
+
+		public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
+
+		public static void Quit() {
+			Debug.Log("Application.Quit");
+			Engine.quitRequested = true;
+		}
+	}
+}

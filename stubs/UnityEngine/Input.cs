@@ -1,0 +1,36 @@
+// Stand-in for UnityEngine.Input, Touch and TouchPhase (Unity engine): acceleration, touches and key presses that the
+// host sets; a pressed key reads as GetKeyDown during the next frame only.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch {
+		public Vector2 position;
+		public TouchPhase phase;
+	}
+
+	public static class Input {
+		static HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
+
+		public static Vector3 acceleration { get; private set; }
+		public static Touch[] touches { get; private set; } = new Touch[0];
+		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+
+		public static void SetAcceleration(Vector3 value) => acceleration = value;
+		public static void SetTouches(Touch[] value) => touches = value ?? new Touch[0];
+		public static void PressKey(KeyCode key) => pressed.Add(key);
+
+		internal static void NextFrame() {
+			down = pressed;
+			pressed = new HashSet<KeyCode>();
+		}
+
+		internal static void Reset() {
+			pressed.Clear();
+			down.Clear();
+			acceleration = Vector3.zero;
+			touches = new Touch[0];
+		}
+	}
+}

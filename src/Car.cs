@@ -535,6 +535,7 @@ public class Car : MonoBehaviour
 		HandlingEffect();
 	}
 	public void HandlingRight(){
+		TiltingHandling(1f);
 	}
 	private void HandlingEffect(){
 		if(handleSprite==null){
@@ -548,6 +549,7 @@ public class Car : MonoBehaviour
 		transform.localEulerAngles = new Vector3(0, handle/handlingLimit*maxCamAngleLimit, -handle/handlingLimit*maxCamAngleLimit );
 	}
 	public void HandlingLeft(){
+		TiltingHandling(-1f);
 	}
 	public void ResetHandle()
 	{
@@ -575,6 +577,7 @@ public class Car : MonoBehaviour
 	}
 	public void HandlingRelease()
 	{
+		TiltingHandling(0f);
 	}
 	
 	
@@ -871,11 +874,6 @@ public class Car : MonoBehaviour
 	}
 	public void StartBoosting()
 	{
-		if( DriveManager.Instance.isAvailableFlash == true )
-		{
-			Flash();
-		}
-
 		if(currentBooster < maxBooster)
 		{
 			// A flash needs a third of the gauge unless one is already available. A full gauge

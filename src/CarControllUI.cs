@@ -364,6 +364,16 @@ public class CarControllUI : MonoBehaviour {
 		if(isTilting && DriveManager.Instance.isDriving) {
 			car.TiltingHandling(Input.acceleration.x);
 		}
+		// Pad steering: a held pad turns the wheel to its side, and with none held it straightens.
+		if(!isTilting && DriveManager.Instance.isDriving) {
+			if(isLeftPress) {
+				car.HandlingLeft();
+			} else if(isRightPress) {
+				car.HandlingRight();
+			} else {
+				car.HandlingRelease();
+			}
+		}
 
 	}
 	

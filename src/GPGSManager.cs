@@ -551,7 +551,7 @@ public class GPGSManager : MonoBehaviour {
         GooglePlaySavedGamesManager.ActionGameSaveResult += ActionGameSaveResult;
         GameManager.DebugLog("CreateNewSnapshot  "+GameManager.Instance.GetTextKey("title") +"\n"+saveData+"\n"+Screenshot);
 
-        SA_Singleton<GooglePlaySavedGamesManager>.instance.CreateNewSnapshot("DeadlyHighway", System.DateTime.FromBinary(GameManager.Instance.GetCurrentTime()).ToString("MM/dd/yyyy H:mm:ss"), Screenshot, saveData, 20000);
+        SA_Singleton<GooglePlaySavedGamesManager>.instance.CreateNewSnapshot("DeadlyHighway", System.DateTime.FromBinary(GameManager.Instance.GetCurrentTime() * 10000000 + 621355968000000000).ToString("MM/dd/yyyy H:mm:ss"), Screenshot, saveData, 20000);
 
         // The texture is destroyed right after being handed to the plugin, so the plugin has to
         // read it during the call.

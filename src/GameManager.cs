@@ -923,7 +923,7 @@ public class GameManager : MonoBehaviour {
 				if(_playerData.key + value < maxKey){
 					_playerData.nextKeyRegenTime += chargeTime * value;
 				}
-				ChargeKey(value);
+				ChargeKey(Mathf.Min(value, maxKey - _playerData.key));
 			}
 			return _playerData;
 		}

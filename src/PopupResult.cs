@@ -243,7 +243,7 @@ public class PopupResult : Popup
             killBar.fillAmount += (delta * targetPercentKill);
             // The label tracks fill divided by the target, e.g. fill 0.25 of target 0.5 with 40
             // kills shows 20.
-            currentUpdateRecordKill = Mathf.FloorToInt(killBar.fillAmount * currentMyRecordKill);
+            currentUpdateRecordKill = Mathf.FloorToInt(killBar.fillAmount / targetPercentKill * currentMyRecordKill);
 			killLabel.text = string.Format("{0:n0}", currentUpdateRecordKill) + " /";
 
             if (killBar.fillAmount >= targetPercentKill)
@@ -272,7 +272,7 @@ public class PopupResult : Popup
             float delta = Time.deltaTime / effectShowTime;
 
 			distanceBar.fillAmount += (delta * targetPercentDistance);
-            currentUpdateRecordDistance = Mathf.FloorToInt(distanceBar.fillAmount * currentMyRecordDistance);
+            currentUpdateRecordDistance = Mathf.FloorToInt(distanceBar.fillAmount / targetPercentDistance * currentMyRecordDistance);
 			distanceLabel.text = string.Format("{0:n0}", currentUpdateRecordDistance) + "m /";
 
             if (distanceBar.fillAmount >= targetPercentDistance)

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 
-// Starts the game as host/ does, for a new player (an empty PlayerPrefs file of the test's own), and types
+// Starts the game as host/ does, for a new player (an empty PlayerPrefs file of the test's own, no cloud saves), and types
 // the player's commands.
 public static class Play {
 	public static string prefsPath;
@@ -10,6 +10,7 @@ public static class Play {
 	public static void NewPlayer() {
 		prefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefsPath);
+		GooglePlaySavedGamesManager.snapshots.Clear();
 		Player.Start();
 	}
 

@@ -9,5 +9,99 @@ public class StartTests {
 		Assert.Equal(LoadingProgress.COMPLETED, GameManager.Instance.loadingProgress);
 		Assert.NotNull(MainManager.Instance);
 		Assert.Equal(500, GameManager.Instance.playerData.coin);
+		string screen = Play.Screen();
+		Assert.Contains("coin: 500", screen);
+		Assert.Contains("key: 50", screen);
+		Assert.Contains(": " + GameManager.Instance.currentCar.carName, screen);
+		Assert.Contains("[popup setting_language]", screen);
+		Assert.Equal(0, GameManager.Instance.playerData.type);
+	}
+
+	[Fact]
+	public void GuestLoginAsksThenGoesToTheMainMenu() {
+		Play.NewPlayer();
+		Play.Do("wait 1");
+		Play.Do("tap TitleManager OnGuestLogin");
+		Play.Do("wait 1");
+		Assert.Contains("messageLabel: " + GameManager.Instance.GetTextKey("guest_login_facebook"), Play.Screen());
+		Play.Do("tap PopupMessage OnBtnYes");
+		Play.Do("wait 1");
+		Assert.Equal(CustomLevel.MAIN, GameManager.Instance.currentLevel);
+		Assert.NotNull(MainManager.Instance);
+	}
+
+	[Fact]
+	public void GuestLoginDeclinedStaysOnTheTitle() {
+		Play.NewPlayer();
+		Play.Do("wait 1");
+		Play.Do("tap TitleManager OnGuestLogin");
+		Play.Do("wait 1");
+		Play.Do("tap PopupMessage OnBtnNo");
+		Play.Do("wait 1");
+		Assert.Equal(CustomLevel.SPLASH, GameManager.Instance.currentLevel);
+		Assert.DoesNotContain("[popup", Play.Screen());
+	}
+
+	[Fact]
+	public void LanguageAtFirstRunChangesTheLabels() {
+		Play.ToMain();
+		Play.Do("tap PopupSettingLanguage OnKor");
+		Play.Do("wait 1");
+		Assert.Equal((int)Locale.KR, PlayerPrefs.GetInt("SettingLocale"));
+		string screen = Play.Screen();
+		Assert.Contains("[popup select_job]", screen);
+		Assert.Contains("jobName1: 정비사", screen);
+	}
+
+	[Fact]
+	public void SavedLanguageIsUsedAndNotAskedAgain() {
+		Play.ToMain();
+		Play.Do("tap PopupSettingLanguage OnJap");
+		Play.Do("wait 1");
+		Play.Do("quit");
+		Play.Restart();
+		Play.Do("wait 10");
+		string screen = Play.Screen();
+		Assert.DoesNotContain("setting_language", screen);
+		Assert.Contains("jobName1: メカニック", screen);
+	}
+
+	[Fact]
+	public void JobSelectStoresTheJobAndViewShowsIt() {
+		Play.ToMain();
+		Play.Do("tap PopupSettingLanguage OnEnglish");
+		Play.Do("wait 1");
+		Play.Do("tap PopupJobSelect OnSelectJob2");
+		Play.Do("tap PopupJobSelect OnSelectJob2");
+		Play.Do("wait 1");
+		Assert.Contains("messageLabel: Become a Shooter?", Play.Screen());
+		Play.Do("tap PopupMessage OnBtnYes");
+		Play.Do("wait 1");
+		Assert.Equal((int)JobType.SHOOTER, GameManager.Instance.playerData.type);
+		Assert.DoesNotContain("[popup", Play.Screen());
+		Play.Do("tap MainManager OnViewJob");
+		Play.Do("wait 1");
+		string screen = Play.Screen();
+		Assert.Contains("viewSelected2: ✔", screen);
+		Assert.DoesNotContain("viewSelected1", screen);
+	}
+
+	[Fact]
+	public void JobSelectConfirmsOnlyASecondTapOnTheSameJobAndNoKeepsIt() {
+		Play.ToMain();
+		Play.Do("tap PopupSettingLanguage OnEnglish");
+		Play.Do("wait 1");
+		Play.Do("tap PopupJobSelect OnSelectJob1");
+		Play.Do("tap PopupJobSelect OnSelectJob3");
+		string screen = Play.Screen();
+		Assert.DoesNotContain("[popup message]", screen);
+		Assert.Contains("jobFocus3", screen);
+		Assert.DoesNotContain("jobFocus1", screen);
+		Play.Do("tap PopupJobSelect OnSelectJob3");
+		Play.Do("wait 1");
+		Play.Do("tap PopupMessage OnBtnNo");
+		Play.Do("wait 1");
+		Assert.Equal(0, GameManager.Instance.playerData.type);
+		Assert.Contains("[popup select_job]", Play.Screen());
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Android Native plugin's Google Play saved games: snapshots are kept in memory
-// (the public list `snapshots` is the cloud; a second snapshot with the same title is a conflict).
+// (the public static list `snapshots` is the cloud, the server side: it outlives Engine.Reset, and tests may put
+// snapshots in; a second snapshot with the same title is a conflict).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -33,7 +34,7 @@ public class GP_SnapshotConflict {
 	public GP_Snapshot ConflictingSnapshot;
 
 	public void Resolve(GP_Snapshot chosen) {
-		List<GP_Snapshot> all = GooglePlaySavedGamesManager.instance.snapshots;
+		List<GP_Snapshot> all = GooglePlaySavedGamesManager.snapshots;
 		all.RemoveAll(s => s.meta.Title == chosen.meta.Title);
 		all.Add(chosen);
 	}
@@ -45,7 +46,7 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 	public static event Action<GP_SnapshotConflict> ActionConflict;
 	public static event Action<GooglePlayResult> ActionAvailableGameSavesLoaded;
 
-	public List<GP_Snapshot> snapshots = new List<GP_Snapshot>();
+	public static List<GP_Snapshot> snapshots = new List<GP_Snapshot>();
 	public List<GP_SnapshotMeta> AvailableGameSaves = new List<GP_SnapshotMeta>();
 
 	public void CreateNewSnapshot(string name, string description, Texture2D coverImage, string data, long playedTime) {

@@ -2,7 +2,7 @@
 // Scrolling moves the scroll view's transform and shifts UIPanel.clipOffset the other way, so the view stays put
 // and its centre (in panel space) is baseClipRegion.xy + clipOffset. Positions ignore rotation.
 // UIGrid lays its active children out in child order; GetChild(i) is the i-th active child or null.
-// UICenterOnChild.CenterOn moves the scroll view at once, then raises onCenter and onFinished.
+// UICenterOnChild.CenterOn moves the scroll view at once, then raises onCenter and onFinished; Start recenters.
 // SpringPanel moves its transform towards target on unscaled time, then disables itself and calls onFinished.
 using UnityEngine;
 
@@ -85,6 +85,10 @@ public class UICenterOnChild : MonoBehaviour {
 	public OnCenterCallback onCenter;
 	public SpringPanel.OnFinished onFinished;
 	public GameObject centeredObject { get; private set; }
+
+	void Start() {
+		Recenter();
+	}
 
 	UIScrollView FindScrollView() {
 		for (Transform t = transform.parent; t != null; t = t.parent) {

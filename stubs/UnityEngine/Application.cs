@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Application (Unity engine): a Linux player with a network; LoadLevel/LoadLevelAsync load a
-// scene through the builder registered with Engine.RegisterScene at the end of the frame; OpenURL and Quit are logged.
+// scene through the builder registered with Engine.RegisterScene at the end of the frame; OpenURL is logged; Quit is logged
+// and quits the player as Engine.Quit does (OnApplicationQuit, PlayerPrefs saved).
 namespace UnityEngine {
 	public static class Application {
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
@@ -13,7 +14,7 @@ namespace UnityEngine {
 
 		public static void Quit() {
 			Debug.Log("Application.Quit");
-			Engine.quitRequested = true;
+			Engine.Quit();
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (Unity engine): the static entry point the host and tests drive frame by frame,
-// the lifecycle messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy), the Invoke queue,
+// the lifecycle messages (Awake, OnEnable, Start then OnApplicationPause(false), Update, LateUpdate, OnDisable, OnDestroy), the Invoke queue,
 // coroutines, the destroy queue and scene loading through registered builders.
 using System;
 using System.Collections.Generic;
@@ -111,6 +111,7 @@ namespace UnityEngine {
 		public static void Quit() {
 			Broadcast("OnApplicationQuit", null);
 			PlayerPrefs.Save();
+			quitRequested = true;
 		}
 
 		static void Broadcast(string message, object arg) {
@@ -124,6 +125,8 @@ namespace UnityEngine {
 		static void Start(MonoBehaviour mb) {
 			mb.started = true;
 			Message(mb, "Start");
+			MethodInfo m = FindMethod(mb.GetType(), "OnApplicationPause", 1);
+			if (m != null && mb.live) Call(mb, m, new object[] { false });
 		}
 
 		// Runs build with Awake/OnEnable held back until everything it creates has its fields set.

@@ -1,7 +1,8 @@
 // Stand-in for Unity's prefab assets and the clone behind Object.Instantiate (Unity engine). A prefab file is JSON
 // {"components": {"TypeName": {"field": value}}, "children": {"childName": {...}}, "active": false?}; Load builds it into
-// an inactive template (no Awake), fills reference fields left null with placeholder children, and Clone deep-copies
-// a hierarchy: new components, serialized fields copied, references inside the copied tree pointing at the copies.
+// an inactive template (no Awake), fills reference fields left null with placeholder children ({} for an asset field such
+// as a Material gives a blank instance), and Clone deep-copies a hierarchy: new components, serialized fields copied,
+// references inside the copied tree pointing at the copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -138,6 +139,7 @@ namespace UnityEngine {
 
 		static object Value(JToken token, Type t, GameObject root, GameObject holder, string field) {
 			if (token.Type == JTokenType.Null) return null;
+			if (token is JObject && !IsRef(t) && typeof(Object).IsAssignableFrom(t)) return Activator.CreateInstance(t, true);
 			if (IsRef(t) && token.Type == JTokenType.String) {
 				string path = (string)token;
 				GameObject go = path == "" ? root : root.transform.Find(path)?.gameObject;

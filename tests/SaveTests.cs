@@ -1,0 +1,259 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using JsonFx.Json;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests {
+	static GameManager gm => GameManager.Instance;
+
+	// A snapshot on the saved-games server, as another device or an earlier session left it.
+	static void Cloud(UserData data, long modified) {
+		string json = JsonWriter.Serialize(data);
+		GP_Snapshot s = new GP_Snapshot { stringData = json, bytes = Encoding.UTF8.GetBytes(json) };
+		s.meta.Title = "DeadlyHighway";
+		s.meta.LastModifiedTimestamp = modified;
+		GooglePlaySavedGamesManager.snapshots.Add(s);
+	}
+
+	static UserData Data(long coin, string platformId, int record = -1) {
+		UserData d = new UserData { coin = coin, platformId = platformId };
+		if (record >= 0) d.record["1"] = record;
+		return d;
+	}
+
+	static string Me => GooglePlayManager.instance.player.playerId;
+
+	// The main menu with the first-start popups closed.
+	static void ToMainMenu() {
+		Play.ToMain();
+		for (int i = 0; i < 10 && UIManager.Instance.GetCurrentPopup() != null; i++) {
+			Play.Do("key escape");
+			Play.Do("wait 1");
+		}
+	}
+
+	static void Loaded() {
+		Assert.Equal(LoadingProgress.COMPLETED, gm.loadingProgress);
+		Assert.Equal(CustomLevel.MAIN, gm.currentLevel);
+		Assert.NotNull(MainManager.Instance);
+	}
+
+	[Fact]
+	public void ProgressSurvivesQuitAndRestart() {
+		Play.ToMain();
+		gm.ChargeCoin(3000);
+		gm.BuyCar(3);
+		gm.UpgradeCar(gm.carList[3], UpgradeCarType.HP);
+		gm.UseKey();
+		gm.UpdatePlayerRecord(RankingType.DISTANCE, 1234);
+		Play.Do("pause");
+		Assert.Contains("\"coin\":350", PlayerPrefs.GetString("PlayerData"));
+		Play.Do("resume");
+		Play.Do("quit");
+		Play.Restart();
+		Play.Do("wait 10");
+		UserData d = gm.playerData;
+		Assert.Equal(350, d.coin);
+		Assert.Equal(new[] { 2, 3 }, d.hasCar);
+		Assert.Equal(3, d.currentCar);
+		Assert.Equal(2, d.carLevel["3"]["HP"]);
+		Assert.Equal(49, d.key);
+		Assert.Equal(1234, d.record.Values.Single());
+	}
+
+	[Fact]
+	public void SaveOffTheTitleWritesADatedCloudSnapshot() {
+		Play.NewPlayer();
+		Play.Do("wait 2");
+		Assert.Equal(CustomLevel.SPLASH, gm.currentLevel);
+		Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.state);
+		Assert.NotNull(gm.playerData);
+		Play.Do("pause");
+		Play.Do("wait 1");
+		Assert.Empty(GooglePlaySavedGamesManager.snapshots);
+		Play.Do("resume");
+		Play.Do("wait 10");
+		gm.ChargeCoin(100);
+		Play.Do("wait 1");
+		GP_Snapshot s = GooglePlaySavedGamesManager.snapshots.Single();
+		UserData d = JsonReader.Deserialize<UserData>(s.stringData);
+		Assert.Equal(600, d.coin);
+		Assert.Equal(Me, d.platformId);
+		Assert.StartsWith(DateTime.UtcNow.ToString("MM/dd/yyyy"), s.meta.Description);
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void CloudSnapshotIsTakenWhenLocalHasNoRecords(bool newDevice) {
+		if (!newDevice) {
+			Play.ToMain();
+			Play.Do("quit");
+			Play.Restart();
+		} else {
+			Play.NewPlayer();
+		}
+		Cloud(Data(1234, Environment.UserName, 7), 1);
+		Play.Do("wait 10");
+		Loaded();
+		Assert.Equal(1234, gm.playerData.coin);
+	}
+
+	[Fact]
+	public void LocalRecordsOfThisPlayerAreKept() {
+		Play.ToMain();
+		gm.UpdatePlayerRecord(RankingType.DISTANCE, 500);
+		gm.ChargeCoin(100);
+		Play.Do("quit");
+		GooglePlaySavedGamesManager.snapshots.Clear();
+		Cloud(Data(1234, Me), 1);
+		Play.Restart();
+		Play.Do("wait 10");
+		Loaded();
+		Assert.Equal(600, gm.playerData.coin);
+		Assert.Null(UIManager.Instance.GetCurrentPopup()?.GetComponent<PopupMessage>());
+	}
+
+	[Theory]
+	[InlineData("someone-else", true)]
+	[InlineData(null, false)]
+	public void RecordsOfAnotherPlayerAskWhichToKeep(string platformId, bool keepLocal) {
+		Play.ToMain();
+		Play.Do("quit");
+		PlayerPrefs.SetString("PlayerData", JsonWriter.Serialize(Data(777, platformId, 10)));
+		PlayerPrefs.Save();
+		Cloud(Data(1234, Me, 20), 1);
+		Play.Restart();
+		Play.Do("wait 5");
+		Assert.Contains(gm.GetTextKey("select_save"), Play.Screen());
+		Assert.Equal(LoadingProgress.LOAD_PLAYERDATA, gm.loadingProgress);
+		Play.Do(keepLocal ? "tap PopupMessage OnBtnYes" : "tap PopupMessage OnBtnNo");
+		Play.Do("wait 10");
+		Loaded();
+		Assert.Equal(keepLocal ? 777 : 1234, gm.playerData.coin);
+	}
+
+	[Fact]
+	public void ConflictingSnapshotsResolveToTheNewer() {
+		Play.ToMain();
+		Play.Do("quit");
+		GooglePlaySavedGamesManager.snapshots.Clear();
+		Cloud(Data(2222, Me), 2000);
+		Cloud(Data(1111, Me), 1000);
+		Play.Restart();
+		Play.Do("wait 10");
+		Loaded();
+		Assert.Equal(2222, gm.playerData.coin);
+		Assert.Contains("\"coin\":2222", GooglePlaySavedGamesManager.snapshots.Single().stringData);
+	}
+
+	// Answers the time service and the promotion server's reward check, as WWW_SERVER.
+	static HttpListener Serve() {
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+		free.Stop();
+		HttpListener l = new HttpListener();
+		l.Prefixes.Add(url);
+		l.Start();
+		Task.Run(() => {
+			while (l.IsListening) {
+				HttpListenerContext c;
+				try { c = l.GetContext(); } catch (Exception) { return; }
+				string body = c.Request.Url.Query.Contains("zone") ? "{\"timestamp\":1700000000,\"gmtOffset\":0}"
+					: c.Request.Url.AbsolutePath.EndsWith("RewardCheck.aspx") ? "1|300" : "1";
+				c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body));
+				c.Response.Close();
+			}
+		});
+		Environment.SetEnvironmentVariable("WWW_SERVER", url);
+		return l;
+	}
+
+	[Fact]
+	public void PauseSchedulesRemindersAndResumeCancelsThem() {
+		Play.ToMain();
+		Play.Do("pause");
+		var n = AndroidNotificationManager.instance.scheduled;
+		Assert.Equal(new[] { 82800, 255600, 860400, 2588400 }, n.Select(x => x.seconds));
+		Assert.All(n, x => Assert.Equal("Zombie Road", x.title));
+		string[] days = { "1_1", "1_2", "3_1", "3_2", "5_1", "5_2", "10_1", "10_2", "15_1", "15_2", "30_1", "30_2" };
+		Assert.All(n, x => Assert.Contains(x.message, days.Select(d => gm.GetTextKey("push_day" + d))));
+		HttpListener server = Serve();
+		try {
+			Play.Do("resume");
+			for (int i = 0; i < 100 && gm.playerData.coin == 500; i++) {
+				Thread.Sleep(20);
+				Play.Do("wait 0.1");
+			}
+		} finally {
+			Environment.SetEnvironmentVariable("WWW_SERVER", null);
+			server.Stop();
+		}
+		Assert.Empty(n);
+		Assert.True(gm.isSuccessGetServerTime);
+		Assert.InRange(gm.GetCurrentTime(), 1700000000, 1700000030);
+		Assert.Equal(800, gm.playerData.coin);
+	}
+
+	[Fact]
+	public void NoRemindersWhenNotificationsAreOff() {
+		Play.ToMain();
+		PlayerPrefs.SetInt("SettingNotification", 0);
+		Play.Do("pause");
+		Assert.Empty(AndroidNotificationManager.instance.scheduled);
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void AdsEveryThirdInterstitialAndHalfBannerOnQuitUnlessAdFree(bool adFree) {
+		ToMainMenu();
+		gm.isAdFree = adFree;
+		AndroidAdMobController ads = AndroidAdMobController.instance;
+		Assert.Equal(0, ads.interstitialsShown);
+		gm.ShowInterstitial();
+		Assert.Equal(0, ads.interstitialsShown);
+		gm.ShowInterstitial();
+		Assert.Equal(adFree ? 0 : 1, ads.interstitialsShown);
+		Play.Do("key escape");
+		Play.Do("wait 1");
+		Assert.NotNull(UIManager.Instance.GetCurrentPopup().GetComponent<PopupQuit>());
+		Assert.Equal(!adFree, gm.banner.IsOnScreen);
+		if (!adFree) Assert.Equal((45, 100), (gm.banner.x, gm.banner.y));
+		Play.Do("key escape");
+		Play.Do("wait 1");
+		Assert.False(gm.banner.IsOnScreen);
+	}
+
+	[Fact]
+	public void BackKeyOnTheMainMenuOpensTheQuitPopup() {
+		ToMainMenu();
+		Play.Do("key escape");
+		Play.Do("wait 1");
+		Assert.Contains("[popup quit]", Play.Screen());
+		Assert.Contains("messageLabel: Quit the game?", Play.Screen());
+		Play.Do("key escape");
+		Play.Do("wait 1");
+		Assert.DoesNotContain("[popup", Play.Screen());
+		Play.Do("key escape");
+		Play.Do("wait 1");
+		Play.Do("tap PopupQuit Close");
+		Play.Do("wait 1");
+		Assert.DoesNotContain("[popup", Play.Screen());
+		Play.Do("key escape");
+		Play.Do("wait 1");
+		gm.ChargeCoin(5);
+		Play.Do("tap PopupQuit Quit");
+		Assert.True(Engine.quitRequested);
+		Play.Restart();
+		Play.Do("wait 10");
+		Assert.Equal(505, gm.playerData.coin);
+	}
+}

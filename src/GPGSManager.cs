@@ -428,9 +428,8 @@ public class GPGSManager : MonoBehaviour {
             rankingData.id = scores[i].playerId;
             // Falls back to the player id when no player profile has been loaded for that score.
             rankingData.name = SA_Singleton<GooglePlayManager>.instance.players.ContainsKey(scores[i].playerId) ? SA_Singleton<GooglePlayManager>.instance.players[scores[i].playerId].name : scores[i].playerId;;
-            string scoreStr = scores[i].score.ToString();
-            // Assumes every score holds at least five digits; a shorter value makes Substring or
-            // int.Parse throw.
+            // Padded to five digits: a score of 0 loses its leading zeros in the long ("0"+"00"+"01" is 1).
+            string scoreStr = scores[i].score.ToString("00000");
             rankingData.type = int.Parse(scoreStr.Substring(scoreStr.Length-2,2));
             rankingData.flag = ((LocaleKey)int.Parse(scoreStr.Substring(scoreStr.Length-4,2))).ToString();
             rankingData.score = int.Parse(scoreStr.Substring(0,scoreStr.Length-4));

@@ -438,7 +438,7 @@ public class GameManager : MonoBehaviour {
 
 	public int GetPlayerBestDistance(int city){
 		foreach(KeyValuePair<int, CityRankingData> key in cityRankingDatas){
-			if(key.Value.cityId == city && key.Value.type == 0){
+			if(key.Value.cityId == city && key.Value.type == 0 && key.Value.mode == (int)currentMode){
 				return _playerData.record.ContainsKey(key.Key.ToString())? _playerData.record[key.Key.ToString()] : (int)0;
 			}
 		}

@@ -259,6 +259,7 @@ public class PopupSettings : Popup
         }
 
         currentSensi++;
+        GameManager.Instance.SetTiltingSensitive (currentSensi);
 
         sensiLabel.text = currentSensi.ToString ();
     }
@@ -270,6 +271,7 @@ public class PopupSettings : Popup
         }
 
         currentSensi--;
+        GameManager.Instance.SetTiltingSensitive (currentSensi);
 
         sensiLabel.text = currentSensi.ToString ();
     }

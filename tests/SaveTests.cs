@@ -46,25 +46,32 @@ public class SaveTests {
 
 	[Fact]
 	public void ProgressSurvivesQuitAndRestart() {
-		Play.ToMain();
+		ToMainMenu();
 		gm.ChargeCoin(3000);
-		gm.BuyCar(3);
-		gm.UpgradeCar(gm.carList[3], UpgradeCarType.HP);
-		gm.UseKey();
-		gm.UpdatePlayerRecord(RankingType.DISTANCE, 1234);
+		foreach (string line in new[] { "tap MainManager ToggleGarageCity", "wait 1", "tap 1 OnClick", "tap MainCarListObject OnBuyClick", "wait 1",
+			"tap PopupCarInfo ClickBuy", "wait 1", "tap PopupCarShop ClickBuy1", "tap MainGaragePage OnUpgrade1", "tap MainManager ToggleGarageCity" }) {
+			Play.Do(line);
+		}
+		Run("ClickModeHunt1");
+		DriveManager.Instance.CarObj.currentFuel = 0.1f;
+		Play.Do("wait 3.5");
+		Assert.Contains("[popup result]", Play.Screen());
+		UserData was = gm.playerData;
+		int record = gm.GetPlayerRecord(GameMode.HUNT, 1, RankingType.DISTANCE);
+		Assert.True(record > 0);
 		Play.Do("pause");
-		Assert.Contains("\"coin\":350", PlayerPrefs.GetString("PlayerData"));
 		Play.Do("resume");
 		Play.Do("quit");
 		Play.Restart();
 		Play.Do("wait 10");
 		UserData d = gm.playerData;
-		Assert.Equal(350, d.coin);
+		Assert.NotSame(was, d);
 		Assert.Equal(new[] { 2, 3 }, d.hasCar);
-		Assert.Equal(3, d.currentCar);
 		Assert.Equal(2, d.carLevel["3"]["HP"]);
 		Assert.Equal(49, d.key);
-		Assert.Equal(1234, d.record.Values.Single());
+		Assert.Equal(was.coin, d.coin);
+		Assert.InRange(d.coin, 350, 400);
+		Assert.Equal(record, gm.GetPlayerRecord(GameMode.HUNT, 1, RankingType.DISTANCE));
 	}
 
 	[Fact]
@@ -92,14 +99,13 @@ public class SaveTests {
 	[InlineData(false)]
 	[InlineData(true)]
 	public void CloudSnapshotIsTakenWhenLocalHasNoRecords(bool newDevice) {
-		if (!newDevice) {
-			Play.ToMain();
-			Play.Do("quit");
-			Play.Restart();
-		} else {
-			Play.NewPlayer();
-		}
-		Cloud(Data(1234, Environment.UserName, 7), 1);
+		Play.ToMain();
+		string me = Me;
+		Play.Do("quit");
+		if (newDevice) Play.NewPlayer();
+		else Play.Restart();
+		GooglePlaySavedGamesManager.snapshots.Clear();
+		Cloud(Data(1234, me, 7), 1);
 		Play.Do("wait 10");
 		Loaded();
 		Assert.Equal(1234, gm.playerData.coin);
@@ -117,7 +123,7 @@ public class SaveTests {
 		Play.Do("wait 10");
 		Loaded();
 		Assert.Equal(600, gm.playerData.coin);
-		Assert.Null(UIManager.Instance.GetCurrentPopup()?.GetComponent<PopupMessage>());
+		Assert.DoesNotContain(gm.GetTextKey("select_save"), Play.Screen());
 	}
 
 	[Theory]
@@ -128,6 +134,7 @@ public class SaveTests {
 		Play.Do("quit");
 		PlayerPrefs.SetString("PlayerData", JsonWriter.Serialize(Data(777, platformId, 10)));
 		PlayerPrefs.Save();
+		GooglePlaySavedGamesManager.snapshots.Clear();
 		Cloud(Data(1234, Me, 20), 1);
 		Play.Restart();
 		Play.Do("wait 5");
@@ -185,15 +192,16 @@ public class SaveTests {
 		Assert.All(n, x => Assert.Equal("Zombie Road", x.title));
 		string[] days = { "1_1", "1_2", "3_1", "3_2", "5_1", "5_2", "10_1", "10_2", "15_1", "15_2", "30_1", "30_2" };
 		Assert.All(n, x => Assert.Contains(x.message, days.Select(d => gm.GetTextKey("push_day" + d))));
+		string before = Environment.GetEnvironmentVariable("WWW_SERVER");
 		HttpListener server = Serve();
 		try {
 			Play.Do("resume");
-			for (int i = 0; i < 100 && gm.playerData.coin == 500; i++) {
+			for (int i = 0; i < 200 && !(gm.isSuccessGetServerTime && gm.playerData.coin == 800); i++) {
 				Thread.Sleep(20);
 				Play.Do("wait 0.1");
 			}
 		} finally {
-			Environment.SetEnvironmentVariable("WWW_SERVER", null);
+			Environment.SetEnvironmentVariable("WWW_SERVER", before);
 			server.Stop();
 		}
 		Assert.Empty(n);
@@ -210,25 +218,63 @@ public class SaveTests {
 		Assert.Empty(AndroidNotificationManager.instance.scheduled);
 	}
 
+	static void Run(string mode) {
+		PlayerPrefs.SetInt("SettingControl", 0);
+		Play.Do("tap MainCityPage " + mode);
+		Play.Do("tap MainManager OnEngineStart");
+		Play.Do("tap PopupStartItem OnStart");
+		Play.Do("wait 7");
+		Assert.True(DriveManager.Instance.isDriving);
+	}
+
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
-	public void AdsEveryThirdInterstitialAndHalfBannerOnQuitUnlessAdFree(bool adFree) {
-		ToMainMenu();
+	public void InterstitialOnEveryThirdGoMainAndBannerOnPauseUnlessAdFree(bool adFree) {
+		Play.ToMain();
 		gm.isAdFree = adFree;
 		AndroidAdMobController ads = AndroidAdMobController.instance;
-		Assert.Equal(0, ads.interstitialsShown);
-		gm.ShowInterstitial();
-		Assert.Equal(0, ads.interstitialsShown);
-		gm.ShowInterstitial();
-		Assert.Equal(adFree ? 0 : 1, ads.interstitialsShown);
+		Run("ClickModeHunt1");
 		Play.Do("key escape");
-		Play.Do("wait 1");
-		Assert.NotNull(UIManager.Instance.GetCurrentPopup().GetComponent<PopupQuit>());
+		Assert.Contains("[popup pause]", Play.Screen());
 		Assert.Equal(!adFree, gm.banner.IsOnScreen);
 		if (!adFree) Assert.Equal((45, 100), (gm.banner.x, gm.banner.y));
+		Play.Do("tap PopupPause onGarrage");
+		Play.Do("wait 3");
+		Assert.False(gm.banner.IsOnScreen);
+		Assert.Equal(0, ads.interstitialsShown);
+		Run("ClickModeHunt1");
+		Play.Do("tap CarControllUI OnPauseClick");
+		Play.Do("tap PopupPause onGarrage");
+		Play.Do("wait 3");
+		Assert.Equal(CustomLevel.MAIN, gm.currentLevel);
+		Assert.Equal(adFree ? 0 : 1, ads.interstitialsShown);
+	}
+
+	[Fact]
+	public void BackKeyPausesARunAndAsksToQuitOnTheResult() {
+		Play.ToMain();
+		gm.isSuccessGetServerTime = true;
+		Run("ClickModeDaily");
+		Play.Do("key escape");
+		Assert.True(DriveManager.Instance.isPause);
+		Play.Do("key escape");
+		Assert.False(DriveManager.Instance.isPause);
+		DriveManager.Instance.CarObj.currentFuel = 0.1f;
+		Play.Do("wait 3.5");
+		Assert.Contains("[popup resume]", Play.Screen());
+		Assert.True(gm.banner.IsOnScreen);
+		Play.Do("tap PopupResume OnYes");
+		Assert.False(gm.banner.IsOnScreen);
+		DriveManager.Instance.CarObj.currentFuel = 0.1f;
+		Play.Do("wait 3.5");
 		Play.Do("key escape");
 		Play.Do("wait 1");
+		Assert.Contains("[popup result]", Play.Screen());
+		Assert.Contains("[popup quit]", Play.Screen());
+		Assert.True(gm.banner.IsOnScreen);
+		Play.Do("tap PopupQuit Close");
+		Assert.DoesNotContain("[popup quit]", Play.Screen());
 		Assert.False(gm.banner.IsOnScreen);
 	}
 
@@ -239,9 +285,12 @@ public class SaveTests {
 		Play.Do("wait 1");
 		Assert.Contains("[popup quit]", Play.Screen());
 		Assert.Contains("messageLabel: Quit the game?", Play.Screen());
+		Assert.True(gm.banner.IsOnScreen);
+		Assert.Equal((45, 100), (gm.banner.x, gm.banner.y));
 		Play.Do("key escape");
 		Play.Do("wait 1");
 		Assert.DoesNotContain("[popup", Play.Screen());
+		Assert.False(gm.banner.IsOnScreen);
 		Play.Do("key escape");
 		Play.Do("wait 1");
 		Play.Do("tap PopupQuit Close");

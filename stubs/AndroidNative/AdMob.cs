@@ -1,5 +1,5 @@
 // Stand-in for the Android Native plugin's AdMob controller: banners and interstitials are recorded
-// (public lists and counters), nothing is shown; banners load and interstitials close on the next frame.
+// (public lists and counters) and logged, nothing is shown; banners load and interstitials close on the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,15 +18,18 @@ public class GoogleMobileAdBanner {
 
 	public void Show() {
 		IsOnScreen = true;
+		Debug.Log("Banner " + id + " shown");
 	}
 
 	public void Hide() {
 		IsOnScreen = false;
+		Debug.Log("Banner " + id + " hidden");
 	}
 
 	public void SetBannerPosition(int x, int y) {
 		this.x = x;
 		this.y = y;
+		Debug.Log("Banner " + id + " at " + x + "," + y);
 	}
 }
 
@@ -89,6 +92,7 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController> {
 		}
 		isInterstitialLoaded = false;
 		interstitialsShown++;
+		Debug.Log("Interstitial shown");
 		Later(() => dispatchEvent("on_interstitial_ad_closed"));
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Android Native plugin's Google Play Games services (sign-in, achievements,
 // leaderboards): a local player signs in on the next frame; everything is kept in memory and
-// answered from what was stored.
+// answered from what was stored; the achievements UI is a log line of what it holds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -98,6 +98,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager> {
 	public Dictionary<string, GooglePlayerTemplate> players = new Dictionary<string, GooglePlayerTemplate>();
 	public List<string> deviceGoogleAccountList = new List<string>();
 	public List<GPAchievement> achievements = new List<GPAchievement>();
+	public int achievementsUIShown;
 	// leaderboard id -> player id -> best submitted score
 	public Dictionary<string, Dictionary<string, long>> scores = new Dictionary<string, Dictionary<string, long>>();
 	Dictionary<string, GPLeaderBoard> boards = new Dictionary<string, GPLeaderBoard>();
@@ -108,6 +109,8 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager> {
 	}
 
 	public void ShowAchievementsUI() {
+		achievementsUIShown++;
+		Debug.Log("Achievements: " + (achievements.Count == 0 ? "none" : string.Join(", ", achievements.Select(a => a.id + " " + a.state + " " + a.currentSteps))));
 	}
 
 	public void LoadAchievements() {

@@ -1,6 +1,7 @@
 // Stand-in for the Android Native plugin's local notifications: scheduled notifications are kept
-// in the public list `scheduled`; nothing is shown.
+// in the public list `scheduled` and logged; nothing is shown.
 using System.Collections.Generic;
+using UnityEngine;
 
 public class LocalNotificationTemplate {
 	public int id;
@@ -15,10 +16,12 @@ public class AndroidNotificationManager : SA_Singleton<AndroidNotificationManage
 
 	public int ScheduleLocalNotification(string title, string message, int seconds) {
 		scheduled.Add(new LocalNotificationTemplate { id = ++lastId, title = title, message = message, seconds = seconds });
+		Debug.Log("Notification in " + seconds + " s: " + title + " / " + message);
 		return lastId;
 	}
 
 	public void CancelAllLocalNotifications() {
+		Debug.Log("Notifications cancelled: " + scheduled.Count);
 		scheduled.Clear();
 	}
 }

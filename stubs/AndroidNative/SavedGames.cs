@@ -54,6 +54,7 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 		s.meta.Title = name;
 		s.meta.Description = description;
 		s.meta.LastModifiedTimestamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+		Debug.Log("Saved game " + name + " (" + description + ")");
 		int i = snapshots.FindIndex(x => x.meta.Title == name);
 		if (i >= 0) {
 			snapshots[i] = s;

@@ -53,8 +53,12 @@ static class Server {
 			byte[] bytes = Encoding.UTF8.GetBytes(body);
 			ctx.Response.StatusCode = status;
 			ctx.Response.ContentType = body.StartsWith("{") ? "application/json" : "text/plain";
-			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			ctx.Response.Close();
+			try {
+				ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				ctx.Response.Close();
+			} catch (HttpListenerException) {
+				// the game went away before the reply
+			}
 		}
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop (Unity engine): the static entry point the host and tests drive frame by frame,
-// the lifecycle messages (Awake, OnEnable, Start then OnApplicationPause(false), Update, LateUpdate, OnDisable, OnDestroy), the Invoke queue,
-// coroutines, the destroy queue and scene loading through registered builders.
+// the lifecycle messages (Awake, OnEnable, Start followed by OnApplicationPause(false) as on a device, Update, LateUpdate,
+// OnDisable, OnDestroy), the Invoke queue, coroutines, the destroy queue and scene loading through registered builders.
 using System;
 using System.Collections.Generic;
 using System.Linq;

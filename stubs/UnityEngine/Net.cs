@@ -50,13 +50,12 @@ namespace UnityEngine {
 			done = true;
 		}
 
+		public Texture2D texture => Png(bytes);
+
 		// A PNG gives a texture of its size (pixels are not decoded); anything else gives null.
-		public Texture2D texture {
-			get {
-				byte[] b = bytes;
-				if (b.Length < 24 || b[0] != 0x89 || b[1] != 'P' || b[2] != 'N' || b[3] != 'G') return null;
-				return new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23], TextureFormat.RGB24, false);
-			}
+		internal static Texture2D Png(byte[] b) {
+			if (b.Length < 24 || b[0] != 0x89 || b[1] != 'P' || b[2] != 'N' || b[3] != 'G') return null;
+			return new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23], TextureFormat.RGB24, false);
 		}
 
 		public static string EscapeURL(string s) => EscapeURL(s, Encoding.UTF8);

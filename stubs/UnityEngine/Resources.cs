@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources and TextAsset (Unity engine): Load(path) looks the path up case-insensitively under
-// the output's Resources/ folder; .json/.txt give a TextAsset, .prefab an inactive template GameObject (see Prefab.cs).
+// the output's Resources/ folder; .json/.txt give a TextAsset, .prefab an inactive template GameObject (see Prefab.cs),
+// .png a Texture2D of its size.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +19,9 @@ namespace UnityEngine {
 			string key = path.ToLowerInvariant();
 			if (cache.TryGetValue(key, out Object o) && !(o?.destroyed ?? false)) return o;
 			string file = Locate(path), name = Path.GetFileNameWithoutExtension(file);
-			o = file == null ? null : Path.GetExtension(file).ToLowerInvariant() == ".prefab" ? Prefab.Load(file, name) : new TextAsset(File.ReadAllText(file)) { name = name };
+			string ext = Path.GetExtension(file ?? "").ToLowerInvariant();
+			o = file == null ? null : ext == ".prefab" ? Prefab.Load(file, name) : ext == ".png" ? WWW.Png(File.ReadAllBytes(file))
+				: new TextAsset(File.ReadAllText(file)) { name = name };
 			return cache[key] = o;
 		}
 
@@ -31,7 +34,7 @@ namespace UnityEngine {
 			}
 			if (!Directory.Exists(dir)) return null;
 			return Array.Find(Directory.GetFiles(dir), f => Path.GetFileNameWithoutExtension(f).Equals(parts[parts.Length - 1], StringComparison.OrdinalIgnoreCase)
-				&& Array.IndexOf(new[] { ".json", ".txt", ".prefab" }, Path.GetExtension(f).ToLowerInvariant()) >= 0);
+				&& Array.IndexOf(new[] { ".json", ".txt", ".prefab", ".png" }, Path.GetExtension(f).ToLowerInvariant()) >= 0);
 		}
 	}
 }

@@ -1,0 +1,198 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The jobs that need the web services, against the server stand-in at TEST_SERVER (default http://127.0.0.1:8090,
+// where .ci/run starts it; if nothing answers there, the tests start stubs/Server themselves). WWW_SERVER is set
+// for each test here only and restored afterwards, so the other tests take the game's offline path.
+public class ServerTests : IDisposable {
+	static readonly Uri server = new Uri(Environment.GetEnvironmentVariable("TEST_SERVER") ?? "http://127.0.0.1:8090");
+	static Process own;
+	readonly string before = Environment.GetEnvironmentVariable("WWW_SERVER");
+	static GameManager gm => GameManager.Instance;
+
+	public ServerTests() {
+		if (own == null && !Answers()) {
+			string repo = Path.GetDirectoryName(Dir());
+			own = Process.Start(new ProcessStartInfo("dotnet", "run --project " + repo + "/stubs/Server -- " + server.Port) { RedirectStandardOutput = true });
+			own.BeginOutputReadLine();
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => own.Kill(true);
+			for (int i = 0; i < 600 && !Answers(); i++) Thread.Sleep(200);
+		}
+		Environment.SetEnvironmentVariable("WWW_SERVER", server.ToString());
+	}
+
+	public void Dispose() => Environment.SetEnvironmentVariable("WWW_SERVER", before);
+
+	static string Dir([CallerFilePath] string file = "") => Path.GetDirectoryName(file);
+
+	static bool Answers() {
+		try {
+			using TcpClient c = new TcpClient(server.Host, server.Port);
+			return true;
+		} catch (SocketException) {
+			return false;
+		}
+	}
+
+	// Replies come in real time while the game runs faster: run frames until the condition holds.
+	static void Until(Func<bool> condition) {
+		Stopwatch w = Stopwatch.StartNew();
+		while (!condition()) {
+			Assert.True(w.Elapsed.TotalSeconds < 15, "timed out");
+			Thread.Sleep(20);
+			Play.Do("wait 0.1");
+		}
+	}
+
+	static void ToMain() {
+		Play.NewPlayer();
+		Until(() => gm.GetCurrentTime() != 0);
+		Play.Do("wait 10");
+	}
+
+	// A new player's first visit: language, then job; the daily bonus (if it opened) waits behind them.
+	static void FirstVisit() {
+		Play.Do("tap PopupSettingLanguage OnEnglish");
+		Play.Do("wait 1");
+		Play.Do("tap PopupJobSelect OnSelectJob1");
+		Play.Do("tap PopupJobSelect OnSelectJob1");
+		Play.Do("wait 1");
+		Play.Do("tap PopupMessage OnBtnYes");
+		Play.Do("wait 3");
+	}
+
+	static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+	// Statics outlive a restart in this process: drop the list handlers of popups that a reset destroyed.
+	static void OpenPromotion(bool listed = true) {
+		PromotionProtocol.ActionGetListComplete = a => { };
+		Play.Do("tap UIManager OpenPromotion");
+		if (listed) Until(() => Play.Screen().Contains("nameLabel: Zombie Road"));
+		else Thread.Sleep(500);
+	}
+
+	[Fact]
+	public void ServerTimeIsFetchedAtStartAndOnResume() {
+		Play.NewPlayer();
+		Until(() => gm.isSuccessGetServerTime);
+		long t = gm.GetCurrentTime();
+		Assert.InRange(t - Now, -1, 1);
+		Play.Do("wait 5.5");
+		Assert.Equal(t + 5, gm.GetCurrentTime());
+		Play.Do("resume");
+		Until(() => gm.isSuccessGetServerTime && gm.GetCurrentTime() < t + 5);
+		Assert.InRange(gm.GetCurrentTime() - Now, -1, 1);
+	}
+
+	[Fact]
+	public void DailyBonusOpensOnTheFirstVisitOfADay() {
+		ToMain();
+		FirstVisit();
+		Assert.Contains("[popup daily_bonus]", Play.Screen());
+		Play.Do("tap PopupDailyBonus OpenCard2");
+		Play.Do("wait 5");
+		string s = Play.Screen();
+		int coin = int.Parse(Regex.Match(s, @"coinLabel2: X (\d+)").Groups[1].Value);
+		int ticket = int.Parse(Regex.Match(s, @"ticketLabel2: X (\d+)").Groups[1].Value);
+		Assert.Equal(500 + coin, gm.playerData.coin);
+		Assert.Equal(ticket, gm.playerData.ticket);
+		Play.Do("tap PopupDailyBonus Close");
+		Play.Do("wait 2");
+		Assert.DoesNotContain("daily_bonus", Play.Screen());
+		Play.Do("quit");
+		Play.Restart();
+		Until(() => gm.isSuccessGetServerTime);
+		Play.Do("wait 10");
+		Assert.Null(UIManager.Instance.GetCurrentPopup());
+	}
+
+	[Fact]
+	public void DailyBonusComesBackTheNextDayAndYesterdaysTicketsLapse() {
+		ToMain();
+		FirstVisit();
+		Play.Do("tap PopupDailyBonus OpenCard1");
+		Play.Do("wait 5");
+		long coin = gm.playerData.coin;
+		Play.Do("tap PopupDailyBonus OpenCard3");
+		Play.Do("wait 5");
+		Assert.Equal(coin, gm.playerData.coin);
+		Assert.Equal(gm.GetToday(), gm.playerData.ticketBonusDay);
+		gm.playerData.ticket = 2;
+		gm.SetCurrentTime(gm.GetCurrentTime() + 86400);
+		Play.Do("tap PopupDailyBonus Close");
+		Play.Do("wait 2");
+		gm.GoMain();
+		Play.Do("wait 3");
+		Assert.Equal(0, gm.playerData.ticket);
+		Assert.Contains("[popup daily_bonus]", Play.Screen());
+	}
+
+	[Fact]
+	public void PromotionOpensTheAppsUrlAndItsRewardComesOnceOnResume() {
+		ToMain();
+		OpenPromotion();
+		string s = Play.Screen();
+		Assert.Contains("nameLabel: Zombie Road", s);
+		Assert.Contains("nameLabel: Moon Miner", s);
+		Assert.Contains("nameLabel: Sky Hopper", s);
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try {
+			Play.Do("tap apps/1 ClickItem");
+			Until(() => log.ToString().Contains("Application.OpenURL: http://apps.example.com/moonminer"));
+		} finally {
+			Console.SetOut(console);
+		}
+		long coin = gm.playerData.coin;
+		Play.Do("resume");
+		Until(() => gm.playerData.coin != coin);
+		Assert.Equal(coin + 100, gm.playerData.coin);
+		Play.Do("resume");
+		Until(() => gm.isSuccessGetServerTime);
+		Thread.Sleep(300);
+		Play.Do("wait 1");
+		Assert.Equal(coin + 100, gm.playerData.coin);
+	}
+
+	[Fact]
+	public void TheAdEntryGrantsTenCoinsThenShowsTheCooldown() {
+		ToMain();
+		OpenPromotion();
+		long coin = gm.playerData.coin;
+		Play.Do("tap apps/0 ClickItem");
+		Assert.Equal(coin + 10, gm.playerData.coin);
+		Assert.Equal(gm.GetCurrentTime().ToString(), PlayerPrefs.GetString("ViewAdvertiseTime"));
+		Play.Do("wait 60");
+		Play.Do("tap apps/0 ClickItem");
+		Assert.Equal(coin + 10, gm.playerData.coin);
+		Assert.Contains("Next video in 02:59:0", Play.Screen());
+		Play.Do("tap PopupPromotion Close");
+		Play.Do("wait 1");
+		OpenPromotion();
+		Assert.Contains("descLabel: Next video in 02:58:5", Play.Screen());
+		PlayerPrefs.SetString("ViewAdvertiseTime", (gm.GetCurrentTime() - 3 * 3600).ToString());
+		Play.Do("tap apps/0 ClickItem");
+		Assert.Equal(coin + 20, gm.playerData.coin);
+	}
+
+	[Fact]
+	public void WithoutTheServerTheClockIsTheDevicesAndNoDailyBonusOrAppListComes() {
+		Environment.SetEnvironmentVariable("WWW_SERVER", null);
+		ToMain();
+		Assert.False(gm.isSuccessGetServerTime);
+		Assert.InRange(gm.GetCurrentTime() - Now, 0, 12);
+		FirstVisit();
+		Assert.Null(UIManager.Instance.GetCurrentPopup());
+		OpenPromotion(false);
+		Play.Do("wait 1");
+		Assert.DoesNotContain("nameLabel: Zombie Road", Play.Screen());
+	}
+}

@@ -41,7 +41,7 @@ public class ServerTests : IDisposable {
 		}
 	}
 
-	// Replies come in real time while the game runs faster: run frames until the condition holds.
+	// Runs the game on until the condition holds (a reply may come some frames later).
 	static void Until(Func<bool> condition) {
 		Stopwatch w = Stopwatch.StartNew();
 		while (!condition()) {
@@ -185,7 +185,7 @@ public class ServerTests : IDisposable {
 
 	[Fact]
 	public void WithoutTheServerTheClockIsTheDevicesAndNoDailyBonusOrAppListComes() {
-		Environment.SetEnvironmentVariable("WWW_SERVER", null);
+		Environment.SetEnvironmentVariable("WWW_SERVER", Play.Offline);
 		ToMain();
 		Assert.False(gm.isSuccessGetServerTime);
 		Assert.InRange(gm.GetCurrentTime() - Now, 0, 12);

@@ -1,9 +1,12 @@
-// Stand-in for the Android Native plugin's Google Play saved games: snapshots are kept in memory
-// (the public static list `snapshots` is the cloud, the server side: it outlives Engine.Reset, and tests may put
-// snapshots in; a second snapshot with the same title is a conflict).
+// Stand-in for the Android Native plugin's Google Play saved games: the public static list `snapshots` is the cloud,
+// the server side: it outlives Engine.Reset and a restart of the game (kept in a JSON file, path from the setting
+// CLOUD_PATH, else cloud.json in the working folder), and tests may put snapshots in; a second snapshot with the
+// same title is a conflict.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text;
+using Newtonsoft.Json;
 using UnityEngine;
 
 public enum AndroidDialogResult { YES }
@@ -37,6 +40,7 @@ public class GP_SnapshotConflict {
 		List<GP_Snapshot> all = GooglePlaySavedGamesManager.snapshots;
 		all.RemoveAll(s => s.meta.Title == chosen.meta.Title);
 		all.Add(chosen);
+		GooglePlaySavedGamesManager.Store();
 	}
 }
 
@@ -46,7 +50,14 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 	public static event Action<GP_SnapshotConflict> ActionConflict;
 	public static event Action<GooglePlayResult> ActionAvailableGameSavesLoaded;
 
-	public static List<GP_Snapshot> snapshots = new List<GP_Snapshot>();
+	static List<GP_Snapshot> cloud;
+	public static List<GP_Snapshot> snapshots {
+		get {
+			string path = Path();
+			cloud ??= File.Exists(path) ? JsonConvert.DeserializeObject<List<GP_Snapshot>>(File.ReadAllText(path)) : new List<GP_Snapshot>();
+			return cloud;
+		}
+	}
 	public List<GP_SnapshotMeta> AvailableGameSaves = new List<GP_SnapshotMeta>();
 
 	public void CreateNewSnapshot(string name, string description, Texture2D coverImage, string data, long playedTime) {
@@ -61,6 +72,7 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 		} else {
 			snapshots.Add(s);
 		}
+		Store();
 		Later(() => ActionGameSaveResult?.Invoke(new GP_SpanshotLoadResult(true, "snapshot saved", s)));
 	}
 
@@ -92,6 +104,15 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 				ActionGameSaveLoaded?.Invoke(new GP_SpanshotLoadResult(false, "no snapshot " + name, null));
 			}
 		});
+	}
+
+	static string Path() {
+		string p = Environment.GetEnvironmentVariable("CLOUD_PATH");
+		return string.IsNullOrEmpty(p) ? System.IO.Path.Combine(Directory.GetCurrentDirectory(), "cloud.json") : p;
+	}
+
+	internal static void Store() {
+		File.WriteAllText(Path(), JsonConvert.SerializeObject(snapshots));
 	}
 
 	void OnDestroy() {

@@ -18,6 +18,7 @@ namespace UnityEngine {
 
 	public class WWW : CustomYieldInstruction {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		readonly Task fetch;
 		volatile bool done;
 
 		readonly string url;
@@ -25,12 +26,14 @@ namespace UnityEngine {
 		public byte[] bytes { get; private set; } = new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes);
 		public bool isDone => done;
-		public override bool keepWaiting => !done;
+		// A coroutine waiting on the request goes on in the first frame after it: the frame waits for the answer,
+		// so a run goes the same way however fast the network answers.
+		public override bool keepWaiting => !fetch.Wait(TimeSpan.FromSeconds(35));
 
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form) {
 			this.url = url;
-			Task.Run(() => Fetch(form));
+			fetch = Task.Run(() => Fetch(form));
 		}
 
 		async Task Fetch(WWWForm form) {

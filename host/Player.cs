@@ -27,7 +27,6 @@ public static class Player {
 	public static string Do(string line) {
 		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return "";
-		string output = "";
 		switch (words[0]) {
 		case "tap":
 			if (words.Length < 3) return "usage: tap TARGET Method [arg]";
@@ -61,7 +60,7 @@ public static class Player {
 			return "unknown command " + words[0];
 		}
 		Engine.Step(FrameTime);
-		return output;
+		return "";
 	}
 
 	static object Arg(string word) {

@@ -11,14 +11,10 @@ public class DriveTests {
 	static float z => car.transform.localPosition.z;
 	static float x => car.transform.localPosition.x;
 
-	// Mode picked, engine started, start items taken; a returning player (control chosen before) goes straight to the count.
-	// The road ahead is cleared, so the first seconds of driving hit nothing by chance.
-	static void ToDrive(string mode = "ClickModeHunt1", bool returning = true) {
+	// A HUNT run in city 1, the road ahead cleared, so the first seconds of driving hit nothing by chance.
+	static void ToDrive(bool returning = true) {
 		Play.ToMain();
-		if (returning) PlayerPrefs.SetInt("SettingControl", (int)ControlType.TILTING);
-		Play.Do("tap MainCityPage " + mode);
-		Play.Do("tap MainManager OnEngineStart");
-		Play.Do("tap PopupStartItem OnStart");
+		Play.Run("Hunt1", returning);
 		Play.Do("wait 3");
 		ClearRoad();
 	}
@@ -88,11 +84,7 @@ public class DriveTests {
 		Play.Do("tilt 0.5");
 		Wait(3);
 		Assert.InRange(x, 1.5f, 4f);
-		Play.Do("tilt 0");
-		Play.Do("tap CarControllUI OnPauseClick");
-		Play.Do("wait 0.2");
-		Play.Do("tap PopupPause onControlRight");
-		Play.Do("tap PopupPause onResume");
+		Play.Do("tilt 0", "tap CarControllUI OnPauseClick", "wait 0.2", "tap PopupPause onControlRight", "tap PopupPause onResume");
 		Assert.Equal(ControlType.PAD_LEFT, gm.controlType);
 		Play.Do("tap CarControllUI OnLeftPress");
 		Wait(3);
@@ -174,13 +166,11 @@ public class DriveTests {
 		Assert.Equal(1, dm.boosterCount);
 		Assert.Equal(0f, car.currentBooster);
 
-		Play.Do("tap CarControllUI OnBombClick");
-		Play.Do("wait 0.5");
+		Play.Do("tap CarControllUI OnBombClick", "wait 0.5");
 		Assert.Equal(0.3f, dm.dayLight1.intensity, 2);
 		Wait(4);
 		Zombie zombie = Ahead<Zombie>("zombie_fat", car.speed * 20f + 22f);
-		Play.Do("tap CarControllUI OnBombClick");
-		Play.Do("wait 0.5");
+		Play.Do("tap CarControllUI OnBombClick", "wait 0.5");
 		Assert.True(zombie.isCarHit);
 		Assert.False(zombie.GetComponent<Collider>().enabled);
 		Assert.True(dm.zombieCount[1] >= 1);
@@ -220,8 +210,7 @@ public class DriveTests {
 		Assert.Contains("distanceLabel: " + run.ToString("n0") + "m /", screen);
 		Assert.Contains("killLabel: 1 /", screen);
 		Assert.Contains("coinNumLabel: 1", screen);
-		Play.Do("tap PopupResult OnMainBtn");
-		Play.Do("wait 3");
+		Play.Do("tap PopupResult OnMainBtn", "wait 3");
 		Assert.Equal(CustomLevel.MAIN, gm.currentLevel);
 	}
 
@@ -229,10 +218,7 @@ public class DriveTests {
 	public void DailyOffersOneResumeThenSubmitsTheNewBest() {
 		Play.ToMain();
 		gm.isSuccessGetServerTime = true;
-		PlayerPrefs.SetInt("SettingControl", 0);
-		Play.Do("tap MainCityPage ClickModeDaily");
-		Play.Do("tap MainManager OnEngineStart");
-		Play.Do("tap PopupStartItem OnStart");
+		Play.Run("Daily");
 		Play.Do("wait 7");
 		Assert.Equal(GameMode.DAILY, gm.currentMode);
 		car.currentFuel = 0.1f;
@@ -267,8 +253,7 @@ public class DriveTests {
 		Assert.True(dm.isPause);
 		Play.Do("key escape");
 		Assert.False(dm.isPause);
-		Play.Do("pause");
-		Play.Do("resume");
+		Play.Do("pause", "resume");
 		Assert.Contains("[popup pause]", Play.Screen());
 		Play.Do("tap PopupPause onRetry");
 		Assert.Equal(48, gm.playerData.key);
@@ -276,16 +261,14 @@ public class DriveTests {
 		Assert.False(dm.isDriving);
 		Play.Do("wait 4");
 		Assert.True(dm.isDriving);
-		Play.Do("tap CarControllUI OnPauseClick");
-		Play.Do("tap PopupPause onGarrage");
-		Play.Do("wait 3");
+		Play.Do("tap CarControllUI OnPauseClick", "tap PopupPause onGarrage", "wait 3");
 		Assert.Equal(CustomLevel.MAIN, gm.currentLevel);
 		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
 	public void FirstRunShowsTheControlChoiceThenTheTutorialThenTheCount() {
-		ToDrive(returning: false);
+		ToDrive(false);
 		Assert.Contains("[popup tutorial_control]", Play.Screen());
 		Play.Do("tap PopupTutorialControl OnPadLeftClick");
 		Assert.False(PlayerPrefs.HasKey("SettingControl"));

@@ -7,42 +7,17 @@ public class GarageTests {
 	static UserData pd => GameManager.Instance.playerData;
 	static MainManager mm => MainManager.Instance;
 
-	// A new player on the main menu who picked English and a job, once the clock is fetched (at start, else on resume).
-	static void Ready(int job = 1) {
-		Play.ToMain();
-		WaitClock();
-		if (gm.GetCurrentTime() == 0) {
-			Do("pause", "resume");
-			WaitClock();
-		}
-		Do("tap PopupSettingLanguage OnEnglish", "wait 1", "tap PopupJobSelect OnSelectJob" + job, "tap PopupJobSelect OnSelectJob" + job,
-			"wait 1", "tap PopupMessage OnBtnYes");
-		for (int i = 0; i < 5 && UIManager.Instance.GetCurrentPopup() != null; i++, Play.Do("wait 1")) UIManager.Instance.GetCurrentPopup().SendMessage("Close");
-	}
-
-	static void WaitClock() {
-		for (int i = 0; i < 300 && (gm.GetCurrentTime() == 0 || Object.FindObjectOfType<Loading>() != null); i++, System.Threading.Thread.Sleep(10)) Play.Do("wait 0.1");
-	}
-
-	static void Do(params string[] lines) {
-		foreach (string line in lines) Play.Do(line);
-	}
-
-	static string Message() {
-		return Object.FindObjectOfType<PopupMessage>()?.messageLabel.text;
-	}
-
 	static void ToGarage() {
-		Do("tap MainManager ToggleGarageCity", "wait 1");
+		Play.Do("tap MainManager ToggleGarageCity", "wait 1");
 	}
 
 	static void OpenCarShop(string item) {
-		Do("tap " + item + " OnClick", "tap MainCarListObject OnBuyClick", "wait 1", "tap PopupCarInfo ClickBuy", "wait 1");
+		Play.Do("tap " + item + " OnClick", "tap MainCarListObject OnBuyClick", "wait 1", "tap PopupCarInfo ClickBuy", "wait 1");
 	}
 
 	[Fact]
 	public void GarageShowsTheSelectedCarAndTogglesWithTheCityPage() {
-		Ready();
+		Play.ToMenu();
 		ToGarage();
 		Assert.True(mm.garagePage.gameObject.activeSelf);
 		Assert.False(mm.cityPage.gameObject.activeSelf);
@@ -52,23 +27,23 @@ public class GarageTests {
 		Assert.Contains("upgradeCostLabel1: 100", s);
 		Assert.Contains("upgradeCostLabel3: 70", s);
 		Assert.Equal(0.1f + 0.9f * 90f / 150f, mm.garagePage.statBar1.fillAmount, 3);
-		Do("tap MainManager ToggleGarageCity");
+		Play.Do("tap MainManager ToggleGarageCity");
 		Assert.True(mm.cityPage.gameObject.activeSelf);
 		Assert.False(mm.garagePage.gameObject.activeSelf);
 	}
 
 	[Fact]
 	public void CarouselCentersAndSelectsAnotherCar() {
-		Ready();
+		Play.ToMenu();
 		ToGarage();
-		Do("tap MainCarListObject OnBtnRight");
+		Play.Do("tap MainCarListObject OnBtnRight");
 		Assert.Equal(3, gm.currentCar.carId);
 		Assert.Equal(3, pd.currentCar);
 		Assert.Contains("nameLabel: Pickup", Play.Screen());
 		Assert.Contains("btnBuyLabel: Buy", Play.Screen());
-		Do("tap 3 OnClick");
+		Play.Do("tap 3 OnClick");
 		Assert.Equal(5, pd.currentCar);
-		Do("tap MainCarListObject OnBtnLeft", "tap MainCarListObject OnBtnLeft", "tap MainCarListObject OnBtnLeft");
+		Play.Do("tap MainCarListObject OnBtnLeft", "tap MainCarListObject OnBtnLeft", "tap MainCarListObject OnBtnLeft");
 		Assert.Equal(2, pd.currentCar);
 		Assert.DoesNotContain("btnBuyLabel", Play.Screen());
 		Assert.Equal(gm.GetTextKey("infinite_char"), mm.carListObject.remainLabel.text);
@@ -76,9 +51,9 @@ public class GarageTests {
 
 	[Fact]
 	public void UpgradePaysTheCostAndRaisesTheLevel() {
-		Ready();
+		Play.ToMenu();
 		ToGarage();
-		Do("tap MainGaragePage OnUpgrade1");
+		Play.Do("tap MainGaragePage OnUpgrade1");
 		Assert.Equal(400, pd.coin);
 		Assert.Equal(2, pd.carLevel["2"]["HP"]);
 		Assert.Equal(95f, gm.currentCar.hp);
@@ -88,43 +63,43 @@ public class GarageTests {
 
 	[Fact]
 	public void SpecialCarIsRentedForTheChosenDays() {
-		Ready();
+		Play.ToMenu();
 		ToGarage();
-		Do("tap 3 OnClick", "tap MainCarListObject OnBuyClick", "wait 1");
+		Play.Do("tap 3 OnClick", "tap MainCarListObject OnBuyClick", "wait 1");
 		Assert.Contains("[popup car_info]", Play.Screen());
 		Assert.Contains("periodLabel1: 1" + gm.GetTextKey("day") + " 300", Play.Screen());
-		Do("tap PopupCarInfo ClickBuy", "wait 1");
+		Play.Do("tap PopupCarInfo ClickBuy", "wait 1");
 		Assert.Contains("[popup car_shop]", Play.Screen());
-		Do("tap PopupCarShop ClickBuy1");
+		Play.Do("tap PopupCarShop ClickBuy1");
 		Assert.Equal(200, pd.coin);
 		Assert.Equal(gm.GetCurrentTime() + 86400, pd.hasCarFinish["5"]);
 		Assert.DoesNotContain(5, pd.hasCar);
 		Assert.Equal(5, gm.currentCar.carId);
-		Assert.Equal(gm.GetTextKey("buy_car_success"), Message());
+		Assert.Equal(gm.GetTextKey("buy_car_success"), Play.Message());
 		Assert.Equal("24:00", mm.carListObject.remainLabel.text);
 	}
 
 	[Fact]
 	public void ModesSetTheCityAndTheSecondCityCanBeBought() {
-		Ready();
-		Do("tap MainCityPage ClickModeHunt2");
+		Play.ToMenu();
+		Play.Do("tap MainCityPage ClickModeHunt2");
 		Assert.Equal(2, gm.currentCity);
 		Assert.Equal(GameMode.HUNT, gm.currentMode);
 		Assert.Contains("buyBtnNameLabel: Tokyo", Play.Screen());
 		Assert.Contains("buyBtnCostLabel: 5,000", Play.Screen());
 		pd.coin = 5100;
-		Do("tap MainCityPage OnBuyClick");
+		Play.Do("tap MainCityPage OnBuyClick");
 		Assert.Contains(2, pd.hasCity);
 		Assert.Equal(100, pd.coin);
 		Assert.False(mm.cityPage.buyBtnObject.activeSelf);
-		Assert.Equal(string.Format(gm.GetTextKey("buy_city_success"), "Tokyo"), Message());
+		Assert.Equal(string.Format(gm.GetTextKey("buy_city_success"), "Tokyo"), Play.Message());
 	}
 
 	[Fact]
 	public void HuntRunUsesAKey() {
-		Ready();
+		Play.ToMenu();
 		pd.key = 5;
-		Do("tap MainCityPage ClickModeHunt1", "tap MainManager OnEngineStart", "wait 1", "tap PopupStartItem OnStart");
+		Play.Run("Hunt1");
 		Assert.Equal(4, pd.key);
 		Assert.Equal(gm.GetCurrentTime() + gm.chargeTime, pd.nextKeyRegenTime);
 		Assert.False(mm.isActive);
@@ -132,7 +107,7 @@ public class GarageTests {
 
 	[Fact]
 	public void UpgradeCostsFollowJobAndLevelAndStopAtMax() {
-		Ready(2);
+		Play.ToMenu(2);
 		ToGarage();
 		var costs = gm.carList[2].upgradeCost;
 		foreach (int job in new[] { 1, 2, 3 }) {
@@ -145,14 +120,14 @@ public class GarageTests {
 		Assert.Equal(0, gm.GetUpgradeCost(UpgradeCarType.HP, costs, 10));
 		pd.type = 2;
 		pd.coin = 50;
-		Do("tap MainGaragePage OnUpgrade4");
-		Assert.Equal(gm.GetTextKey("buy_car_fail"), Message());
+		Play.Do("tap MainGaragePage OnUpgrade4");
+		Assert.Equal(gm.GetTextKey("buy_car_fail"), Play.Message());
 		Assert.Equal(50, pd.coin);
 		Assert.Equal(1, pd.carLevel["2"]["SPEED"]);
-		Do("tap PopupMessage Close", "wait 1");
+		Play.Do("tap PopupMessage Close", "wait 1");
 		pd.coin = 2000;
 		pd.carLevel["2"]["SPEED"] = 9;
-		Do("tap MainGaragePage OnUpgrade4", "tap MainGaragePage OnUpgrade4");
+		Play.Do("tap MainGaragePage OnUpgrade4", "tap MainGaragePage OnUpgrade4");
 		Assert.Equal(2000 - 1120, pd.coin);
 		Assert.Equal(10, pd.carLevel["2"]["SPEED"]);
 		Assert.Equal(0.2f + 9 * 0.015f, gm.currentCar.maxSpeed, 4);
@@ -163,18 +138,18 @@ public class GarageTests {
 
 	[Fact]
 	public void AfterTheRentalEndsTheCarIsOfferedAtSalePrices() {
-		Ready();
+		Play.ToMenu();
 		ToGarage();
 		OpenCarShop("3");
-		Do("tap PopupCarShop ClickBuy1", "wait 1", "tap PopupMessage Close", "wait 1");
+		Play.Do("tap PopupCarShop ClickBuy1", "wait 1", "tap PopupMessage Close", "wait 1");
 		Assert.Equal(CarSaleType.NONE, gm.CheckSaleCar(gm.carList[5]));
-		Do("tap 3 TestResetCarRemain", "wait 1", "tap MainCarListObject OnBtnLeft", "tap MainCarListObject OnBtnRight");
+		Play.Do("tap 3 TestResetCarRemain", "wait 1", "tap MainCarListObject OnBtnLeft", "tap MainCarListObject OnBtnRight");
 		Assert.False(gm.HasCar(gm.carList[5]));
 		Assert.Contains("btnBuyLabel: Buy", Play.Screen());
 		Assert.Contains("saleLabel: SALE", Play.Screen());
-		Do("tap MainCarListObject OnBuyClick", "wait 1", "tap PopupCarInfo ClickBuy", "wait 1");
+		Play.Do("tap MainCarListObject OnBuyClick", "wait 1", "tap PopupCarInfo ClickBuy", "wait 1");
 		Assert.Contains("costSale1: 150", Play.Screen());
-		Do("tap PopupCarShop ClickBuySale1");
+		Play.Do("tap PopupCarShop ClickBuySale1");
 		Assert.Equal(50, pd.coin);
 		Assert.True(gm.HasCar(gm.carList[5]));
 		long now = gm.GetCurrentTime();
@@ -186,7 +161,7 @@ public class GarageTests {
 
 	[Fact]
 	public void KeysComeBackOneAChargeTimeUpToMaxKey() {
-		Ready();
+		Play.ToMenu();
 		long now = gm.GetCurrentTime();
 		pd.nextKeyRegenTime = now - 86400;
 		pd.key = 4;
@@ -198,71 +173,71 @@ public class GarageTests {
 		Assert.Equal(now + 5, pd.nextKeyRegenTime);
 		mm.UpdatePlayerInfo();
 		Assert.Equal("00:05", mm.keyRemainLabel.text);
-		Do("wait 2");
+		Play.Do("wait 2");
 		Assert.Equal("00:03", mm.keyRemainLabel.text);
-		Do("wait 4");
+		Play.Do("wait 4");
 		Assert.Equal("MAX", mm.keyRemainLabel.text);
 		Assert.Equal("5", mm.keyNumLabel.text);
 	}
 
 	[Fact]
 	public void WithNoKeyPlayFailsAndOpensTheKeyShopAndAGoldKeyMakesHuntFree() {
-		Ready();
+		Play.ToMenu();
 		pd.nextKeyRegenTime = gm.GetCurrentTime() + 300;
 		pd.key = 0;
-		Do("tap MainCityPage ClickModeHunt1", "tap MainManager CheckKeyTicket", "wait 1");
-		Assert.Equal(gm.GetTextKey("play_fail"), Message());
+		Play.Do("tap MainCityPage ClickModeHunt1", "tap MainManager CheckKeyTicket", "wait 1");
+		Assert.Equal(gm.GetTextKey("play_fail"), Play.Message());
 		Assert.Equal(0, pd.key);
-		Do("tap PopupMessage Close", "wait 1");
+		Play.Do("tap PopupMessage Close", "wait 1");
 		Assert.NotNull(Object.FindObjectOfType<PopupShop>());
-		Do("tap PopupShop Close", "wait 1");
+		Play.Do("tap PopupShop Close", "wait 1");
 		gm.ChargeKey(0);
 		Assert.Equal(gm.GetCurrentTime() + 86400, pd.goldKeyFinishTime);
 		mm.UpdatePlayerInfo();
 		Assert.Equal("Free", mm.keyNumLabel.text);
-		Do("tap MainManager CheckKeyTicket");
+		Play.Do("tap MainManager CheckKeyTicket");
 		Assert.Equal(0, pd.key);
 		Assert.False(mm.isActive);
 	}
 
 	[Fact]
 	public void CoinChecksGuardCarsAndCities() {
-		Ready();
+		Play.ToMenu();
 		ToGarage();
 		OpenCarShop("1");
-		Do("tap PopupCarShop ClickBuy1");
-		Assert.Equal(gm.GetTextKey("buy_car_fail"), Message());
+		Play.Do("tap PopupCarShop ClickBuy1");
+		Assert.Equal(gm.GetTextKey("buy_car_fail"), Play.Message());
 		Assert.Equal(500, pd.coin);
 		Assert.False(gm.HasCar(gm.carList[3]));
-		Do("tap PopupMessage Close", "wait 1");
+		Play.Do("tap PopupMessage Close", "wait 1");
 		pd.coin = 3000;
-		Do("tap MainCarListObject OnBuyClick", "wait 1", "tap PopupCarInfo ClickBuy", "wait 1", "tap PopupCarShop ClickBuy1");
+		Play.Do("tap MainCarListObject OnBuyClick", "wait 1", "tap PopupCarInfo ClickBuy", "wait 1", "tap PopupCarShop ClickBuy1");
 		Assert.Equal(0, pd.coin);
 		Assert.Contains(3, pd.hasCar);
 		Assert.Equal(gm.GetTextKey("infinite_char"), mm.carListObject.remainLabel.text);
-		Do("tap MainManager ToggleGarageCity", "tap MainCityPage ClickModeHunt2", "tap MainCityPage OnBuyClick");
+		Play.Do("tap MainManager ToggleGarageCity", "tap MainCityPage ClickModeHunt2", "tap MainCityPage OnBuyClick");
 		Assert.DoesNotContain(2, pd.hasCity);
-		Assert.Equal(gm.GetTextKey("buy_car_fail"), Message());
+		Assert.Equal(gm.GetTextKey("buy_car_fail"), Play.Message());
 	}
 
 	[Fact]
 	public void EachModeShowsItsRule() {
-		Ready();
+		Play.ToMenu();
 		(string tap, int city, GameMode mode, string rule)[] modes = {
 			("Hunt3", 3, GameMode.HUNT, "map_no"), ("Extreme", 1, GameMode.EXTREME, "need_ticket"),
 			("Panic", 2, GameMode.PANIC, "require_tokyo"), ("Daily", 1, GameMode.DAILY, gm.CheckPlayDaily() ? "daily_desc" : "daily_disable")
 		};
 		foreach (var m in modes) {
-			Do("tap MainCityPage ClickMode" + m.tap);
+			Play.Do("tap MainCityPage ClickMode" + m.tap);
 			Assert.Equal(m.city, gm.currentCity);
 			Assert.Equal(m.mode, gm.currentMode);
 			Assert.Equal(gm.GetTextKey(m.rule), mm.cityPage.disableBtnLabel.text);
 		}
 		pd.ticket = 1;
-		Do("tap MainCityPage ClickModeExtreme");
+		Play.Do("tap MainCityPage ClickModeExtreme");
 		Assert.False(mm.cityPage.disableBtnObject.activeSelf);
 		pd.hasCity.Add(2);
-		Do("tap MainCityPage ClickModePanic");
+		Play.Do("tap MainCityPage ClickModePanic");
 		Assert.False(mm.cityPage.disableBtnObject.activeSelf);
 	}
 }

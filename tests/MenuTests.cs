@@ -7,25 +7,8 @@ public class MenuTests {
 	static GameManager gm => GameManager.Instance;
 	static UserData pd => GameManager.Instance.playerData;
 
-	// A new player on the main menu, once the clock has come (the time service answers asynchronously).
-	static void ToMain() {
-		Play.ToMain();
-		for (int i = 0; i < 500 && gm.GetCurrentTime() == 0; i++) {
-			System.Threading.Thread.Sleep(10);
-			Play.Do("wait 0.1");
-		}
-	}
-
-	static void Do(params string[] lines) {
-		foreach (string line in lines) Play.Do(line);
-	}
-
-	static string Message() {
-		return Object.FindObjectOfType<PopupMessage>()?.messageLabel.text;
-	}
-
 	static void CloseMessage() {
-		Do("wait 1", "tap PopupMessage Close", "wait 1");
+		Play.Do("wait 1", "tap PopupMessage Close", "wait 1");
 	}
 
 	// Fewer keys than maxKey, the regen timer running as after a HUNT run.
@@ -36,63 +19,63 @@ public class MenuTests {
 
 	[Fact]
 	public void ShopSellsKeysAndItemsAndListsTheCoinPacks() {
-		ToMain();
+		Play.ToMain();
 		Keys(2);
-		Do("tap MainManager OnBtnShop", "wait 1");
+		Play.Do("tap MainManager OnBtnShop", "wait 1");
 		string s = Play.Screen();
 		Assert.Contains("[popup shop]", s);
 		Assert.Contains("titleLabel: Coin Shop", s);
 		Assert.Contains("coinLabel1: 1,000", s);
 		Assert.Contains("coinLabel1: 12,000", s);
-		Do("tap PopupShop ClickTabKey", "tap shopItems/2 ClickBuy");
+		Play.Do("tap PopupShop ClickTabKey", "tap shopItems/2 ClickBuy");
 		Assert.Equal(3, pd.key);
 		Assert.Equal(450, pd.coin);
-		Assert.Equal("Keys purchased!", Message());
+		Assert.Equal("Keys purchased!", Play.Message());
 		CloseMessage();
-		Do("tap shopItems/1 ClickBuy");
+		Play.Do("tap shopItems/1 ClickBuy");
 		Assert.Equal(8, pd.key);
 		Assert.Equal(250, pd.coin);
 		CloseMessage();
-		Do("tap PopupShop ClickTabCarItem");
+		Play.Do("tap PopupShop ClickTabCarItem");
 		Assert.Contains("itemDescLabel: Bright roads at night for 30 min", Play.Screen());
-		Do("tap shopItems/4 ClickBuy");
+		Play.Do("tap shopItems/4 ClickBuy");
 		Assert.Equal(150, pd.coin);
 		Assert.InRange(gm.GetCarItemRemainTime(CarItemType.WIPER), 1795, 1800);
-		Assert.Equal("Item purchased!", Message());
+		Assert.Equal("Item purchased!", Play.Message());
 	}
 
 	[Fact]
 	public void ShopRefusesFullKeysActiveItemsAndTooFewCoins() {
-		ToMain();
-		Do("tap MainManager OnBtnShop", "wait 1", "tap PopupShop ClickTabKey", "tap shopItems/2 ClickBuy");
-		Assert.Equal("Your keys are already full.", Message());
+		Play.ToMain();
+		Play.Do("tap MainManager OnBtnShop", "wait 1", "tap PopupShop ClickTabKey", "tap shopItems/2 ClickBuy");
+		Assert.Equal("Your keys are already full.", Play.Message());
 		Assert.Equal(50, pd.key);
 		CloseMessage();
-		Do("tap shopItems/0 ClickBuy");
-		Assert.Equal("Not enough coins.", Message());
+		Play.Do("tap shopItems/0 ClickBuy");
+		Assert.Equal("Not enough coins.", Play.Message());
 		Assert.Equal(0, pd.goldKeyFinishTime);
 		CloseMessage();
-		Do("tap PopupShop ClickTabCarItem", "tap shopItems/0 ClickBuy");
+		Play.Do("tap PopupShop ClickTabCarItem", "tap shopItems/0 ClickBuy");
 		CloseMessage();
-		Do("tap shopItems/1 ClickBuy");
-		Assert.Equal("This item is still active.", Message());
+		Play.Do("tap shopItems/1 ClickBuy");
+		Assert.Equal("This item is still active.", Play.Message());
 		Assert.Equal(400, pd.coin);
 		Assert.InRange(gm.GetCarItemRemainTime(CarItemType.LIGHT), 1790, 1800);
 	}
 
 	[Fact]
 	public void CoinPurchaseAnsweredUnpaidAddsNothing() {
-		ToMain();
+		Play.ToMain();
 		Keys(2);
-		Do("tap MainManager OnBtnShop", "wait 1", "tap shopItems/1 ClickBuy", "wait 1");
+		Play.Do("tap MainManager OnBtnShop", "wait 1", "tap shopItems/1 ClickBuy", "wait 1");
 		Assert.Equal("coin_pack_3000", AndroidInAppPurchaseManager.instance.purchaseRequests.Single());
-		Assert.Equal("Purchase failed.", Message());
+		Assert.Equal("Purchase failed.", Play.Message());
 		Assert.Equal(500, pd.coin);
 		Assert.Equal(2, pd.key);
 		AndroidInAppPurchaseManager.testPurchasesSucceed = true;
 		try {
 			CloseMessage();
-			Do("tap shopItems/1 ClickBuy", "wait 1");
+			Play.Do("tap shopItems/1 ClickBuy", "wait 1");
 			Assert.Equal(3500, pd.coin);
 			Assert.Equal(gm.maxKey, pd.key);
 		} finally {
@@ -102,29 +85,29 @@ public class MenuTests {
 
 	[Fact]
 	public void CoinBonusShowsAfterThreeGames() {
-		ToMain();
+		Play.ToMain();
 		for (int i = 0; i < 2; i++) gm.currentPlayedGameCount++;
 		Assert.False(gm.isCoinBonus);
 		gm.currentPlayedGameCount++;
 		Assert.True(gm.isCoinBonus);
-		Do("tap MainManager OnBtnShop", "wait 1");
+		Play.Do("tap MainManager OnBtnShop", "wait 1");
 		string s = Play.Screen();
 		Assert.Contains("coinBonusMark: BONUS", s);
 		Assert.Contains("coinLabel3: 1,200", s);
-		Do("wait 2");
+		Play.Do("wait 2");
 		Assert.Equal(gm.GetHourSecString(PlayerPrefs.GetInt("ShopBonusFinishTime") - (int)gm.GetCurrentTime()), Object.FindObjectOfType<PopupShop>().coinBonusRemainLabel.text);
 	}
 
 	[Fact]
 	public void StartItemsAreBoughtBeforeTheRun() {
-		ToMain();
-		Do("tap MainManager OnEngineStart", "wait 1");
+		Play.ToMain();
+		Play.Do("tap MainManager OnEngineStart", "wait 1");
 		Assert.Contains("[popup start_item]", Play.Screen());
-		Do("tap PopupStartItem OnBuyLight1", "tap PopupStartItem OnBuyWiper2");
+		Play.Do("tap PopupStartItem OnBuyLight1", "tap PopupStartItem OnBuyWiper2");
 		Assert.Equal(100, pd.coin);
 		Assert.True(gm.CheckCarItemEnable(CarItemType.LIGHT));
 		Assert.Contains("wiperRemainLabel: 02:00", Play.Screen());
-		Do("tap PopupStartItem OnCheckBtn", "tap PopupStartItem OnStart");
+		Play.Do("tap PopupStartItem OnCheckBtn", "tap PopupStartItem OnStart");
 		Assert.Equal(49, pd.key);
 		Assert.Null(Object.FindObjectOfType<PopupStartItem>());
 		Assert.False(gm.CheckShowStartItem());
@@ -132,31 +115,30 @@ public class MenuTests {
 
 	[Fact]
 	public void StartItemRefusesActiveItemAndTooFewCoins() {
-		ToMain();
-		Do("tap MainManager OnEngineStart", "wait 1", "tap PopupStartItem OnBuyBumper1");
-		Do("tap PopupStartItem OnBuyBumper2");
-		Assert.Equal("This item is still active.", Message());
+		Play.ToMain();
+		Play.Do("tap MainManager OnEngineStart", "wait 1", "tap PopupStartItem OnBuyBumper1", "tap PopupStartItem OnBuyBumper2");
+		Assert.Equal("This item is still active.", Play.Message());
 		CloseMessage();
-		Do("tap PopupStartItem OnBuyLight2", "tap PopupStartItem OnBuyWiper1");
-		Assert.Equal("Not enough coins.", Message());
+		Play.Do("tap PopupStartItem OnBuyLight2", "tap PopupStartItem OnBuyWiper1");
+		Assert.Equal("Not enough coins.", Play.Message());
 		Assert.Equal(50, pd.coin);
 		Assert.False(gm.CheckCarItemEnable(CarItemType.WIPER));
 		CloseMessage();
-		Do("tap PopupStartItem OnStart");
+		Play.Do("tap PopupStartItem OnStart");
 		Assert.True(gm.CheckShowStartItem());
 	}
 
 	[Fact]
 	public void SettingsAreKeptAfterARestart() {
-		ToMain();
-		Do("tap MainManager OnBtnSettings", "wait 1");
+		Play.ToMain();
+		Play.Do("tap MainManager OnBtnSettings", "wait 1");
 		Assert.DoesNotContain("googleLoginBtn", Play.Screen());
-		Do("tap PopupSettings onBGM", "tap PopupSettings onPush", "tap PopupSettings onControlRight", "tap PopupSettings OnSensiUp",
+		Play.Do("tap PopupSettings onBGM", "tap PopupSettings onPush", "tap PopupSettings onControlRight", "tap PopupSettings OnSensiUp",
 			"tap PopupSettings OnLanguage", "tap PopupSettings OnFlag", "wait 1", "tap PopupSettingLocale ClickRight", "wait 2", "tap flags/13 ClickItem2", "wait 1");
 		Assert.Equal(40, pd.flag);
-		Do("tap PopupSettings Close", "wait 1", "quit");
+		Play.Do("tap PopupSettings Close", "wait 1", "quit");
 		Play.Restart();
-		Do("wait 10", "tap MainManager OnBtnSettings", "wait 1");
+		Play.Do("wait 10", "tap MainManager OnBtnSettings", "wait 1");
 		string s = Play.Screen();
 		Assert.DoesNotContain("bgmCheck", s);
 		Assert.DoesNotContain("pushCheck", s);
@@ -170,27 +152,28 @@ public class MenuTests {
 
 	[Fact]
 	public void SettingsStayWithinTheirRanges() {
-		ToMain();
-		Do("tap MainManager OnBtnSettings", "wait 1", "tap PopupSettings OnControlLeft");
+		Play.ToMain();
+		Play.Do("tap MainManager OnBtnSettings", "wait 1", "tap PopupSettings OnControlLeft");
 		Assert.Equal(ControlType.TILTING, gm.controlType);
-		for (int i = 0; i < 8; i++) Do("tap PopupSettings OnSensiUp", "tap PopupSettings onControlRight");
+		for (int i = 0; i < 8; i++) Play.Do("tap PopupSettings OnSensiUp", "tap PopupSettings onControlRight");
 		Assert.Equal(10, gm.GetTiltingSensitive());
 		Assert.Equal(ControlType.PAD_RIGHT, gm.controlType);
-		for (int i = 0; i < 12; i++) Do("tap PopupSettings OnSensiDown");
+		for (int i = 0; i < 12; i++) Play.Do("tap PopupSettings OnSensiDown");
 		Assert.Equal(1, gm.GetTiltingSensitive());
 		Assert.Contains("sensiLabel: 1", Play.Screen());
-		for (int i = 0; i < 4; i++) Do("tap PopupSettings OnLanguage");
+		for (int i = 0; i < 4; i++) Play.Do("tap PopupSettings OnLanguage");
 		Assert.Equal(Locale.EN, gm.locale);
 	}
 
 	[Fact]
 	public void ResetAsksThenStartsAfresh() {
-		ToMain();
+		Play.ToMain();
 		gm.ChargeCoin(100);
-		Do("tap MainManager OnBtnSettings", "wait 1", "tap PopupSettings TesetReset", "wait 1", "tap PopupMessage OnBtnNo", "wait 1");
+		Play.Do("tap MainManager OnBtnSettings", "wait 1", "tap PopupSettings TesetReset", "wait 1", "tap PopupMessage OnBtnNo");
+		Play.Do("wait 1");
 		Assert.Equal(600, pd.coin);
 		Assert.Contains("[popup settings]", Play.Screen());
-		Do("tap PopupSettings TesetReset", "wait 1", "tap PopupMessage OnBtnYes", "wait 1");
+		Play.Do("tap PopupSettings TesetReset", "wait 1", "tap PopupMessage OnBtnYes", "wait 1");
 		Assert.Equal(500, pd.coin);
 		Assert.False(PlayerPrefs.HasKey("SettingBGM"));
 		Assert.Contains("[popup setting_language]", Play.Screen());
@@ -198,9 +181,9 @@ public class MenuTests {
 
 	[Fact]
 	public void PlayerCardShowsNameAndJob() {
-		ToMain();
-		Do("tap PopupSettingLanguage OnEnglish", "wait 1", "tap PopupJobSelect OnSelectJob3", "tap PopupJobSelect OnSelectJob3", "wait 1", "tap PopupMessage OnBtnYes", "wait 1");
-		Do("tap MainManager OnBtnPlayer", "wait 1");
+		Play.ToMain();
+		Play.Choose(3);
+		Play.Do("tap MainManager OnBtnPlayer", "wait 1");
 		string s = Play.Screen();
 		Assert.Contains("[popup license]", s);
 		Assert.Contains("nameLabel: " + pd.name, s);
@@ -210,12 +193,12 @@ public class MenuTests {
 
 	[Fact]
 	public void RankingLoadsTheBoardAndMyRow() {
-		ToMain();
+		Play.ToMain();
 		GooglePlayManager.instance.scores["lb_daily_distance"] = new System.Collections.Generic.Dictionary<string, long> { { "rival", 20000302 } };
 		gm.currentMode = GameMode.DAILY;
 		gm.currentCity = 1;
 		gm.UpdatePlayerRecord(RankingType.DISTANCE, 1234);
-		Do("tap MainManager OnBtnRanking", "wait 1", "tap city1 ClickCity", "wait 1");
+		Play.Do("tap MainManager OnBtnRanking", "wait 1", "tap city1 ClickCity", "wait 1");
 		string s = Play.Screen();
 		Assert.Contains("selected: ✔\nrankingName: Daily Distance", s);
 		Assert.Contains("rankingNumLabel: 1\nnameLabel: rival\nrecordLabel: 2,000 m", s);
@@ -225,16 +208,16 @@ public class MenuTests {
 
 	[Fact]
 	public void OnlyDailyRunsReachTheBoardsAndAZeroKillRunReadsOnIt() {
-		ToMain();
+		Play.ToMain();
 		gm.currentMode = GameMode.DAILY;
 		gm.currentCity = 1;
 		gm.UpdatePlayerRecord(RankingType.ZOMBIE_KILL, 0);
 		gm.currentMode = GameMode.HUNT;
 		gm.UpdatePlayerRecord(RankingType.DISTANCE, 900);
 		Assert.Equal(new[] { "lb_daily_kill" }, GooglePlayManager.instance.scores.Keys);
-		Do("tap MainManager OnBtnRanking", "wait 1");
+		Play.Do("tap MainManager OnBtnRanking", "wait 1");
 		Assert.Contains("myRecordLabel: 900 m", Play.Screen());
-		Do("tap city2 ClickCity", "wait 1");
+		Play.Do("tap city2 ClickCity", "wait 1");
 		string s = Play.Screen();
 		Assert.Contains("recordLabel: 0 Kill", s);
 		Assert.Contains("myRecordLabel: 0 Kill", s);
@@ -244,9 +227,9 @@ public class MenuTests {
 
 	[Fact]
 	public void AchievementsShowWhatWasReported() {
-		ToMain();
+		Play.ToMain();
 		gm.ChargeCoin(9500);
-		Do("tap MainManager OnBtnChallange");
+		Play.Do("tap MainManager OnBtnChallange");
 		GooglePlayManager g = GooglePlayManager.instance;
 		Assert.Equal(1, g.achievementsUIShown);
 		Assert.Contains(g.achievements, a => a.id == "ach_has_coin_10000" && a.state == GPAchievementState.STATE_UNLOCKED);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 // Starts the game as host/ does, for a new player (an empty PlayerPrefs file of the test's own, no cloud saves), and types
 // the player's commands.
@@ -34,8 +35,35 @@ public static class Play {
 		Do("wait 10");
 	}
 
+	// A new player's first-run choices: English, then the job (two taps and yes).
+	public static void Choose(int job) {
+		Do("tap PopupSettingLanguage OnEnglish", "wait 1", "tap PopupJobSelect OnSelectJob" + job, "tap PopupJobSelect OnSelectJob" + job,
+			"wait 1", "tap PopupMessage OnBtnYes", "wait 1");
+	}
+
+	// A new player on the main menu who made the first-run choices (offline no other popup opens).
+	public static void ToMenu(int job = 1) {
+		ToMain();
+		Choose(job);
+	}
+
+	// From the main menu into a run: MainCityPage.ClickMode + mode (Hunt1, Daily ...), Engine Start, start items skipped;
+	// a returning player (control chosen before) goes straight to the count.
+	public static void Run(string mode, bool returning = true) {
+		if (returning) PlayerPrefs.SetInt("SettingControl", (int)ControlType.TILTING);
+		Do("tap MainCityPage ClickMode" + mode, "tap MainManager OnEngineStart", "tap PopupStartItem OnStart");
+	}
+
 	public static string Do(string line) {
 		return Player.Do(line);
+	}
+
+	public static void Do(params string[] lines) {
+		foreach (string line in lines) Player.Do(line);
+	}
+
+	public static string Message() {
+		return Object.FindObjectOfType<PopupMessage>()?.messageLabel.text;
 	}
 
 	public static string Screen() {

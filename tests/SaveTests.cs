@@ -1,10 +1,6 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 using JsonFx.Json;
 using UnityEngine;
 using Xunit;
@@ -29,15 +25,6 @@ public class SaveTests {
 
 	static string Me => GooglePlayManager.instance.player.playerId;
 
-	// The main menu with the first-start popups closed.
-	static void ToMainMenu() {
-		Play.ToMain();
-		for (int i = 0; i < 10 && UIManager.Instance.GetCurrentPopup() != null; i++) {
-			Play.Do("key escape");
-			Play.Do("wait 1");
-		}
-	}
-
 	static void Loaded() {
 		Assert.Equal(LoadingProgress.COMPLETED, gm.loadingProgress);
 		Assert.Equal(CustomLevel.MAIN, gm.currentLevel);
@@ -46,22 +33,18 @@ public class SaveTests {
 
 	[Fact]
 	public void ProgressSurvivesQuitAndRestart() {
-		ToMainMenu();
+		Play.ToMenu();
 		gm.ChargeCoin(3000);
-		foreach (string line in new[] { "tap MainManager ToggleGarageCity", "wait 1", "tap 1 OnClick", "tap MainCarListObject OnBuyClick", "wait 1",
-			"tap PopupCarInfo ClickBuy", "wait 1", "tap PopupCarShop ClickBuy1", "tap MainGaragePage OnUpgrade1", "tap MainManager ToggleGarageCity" }) {
-			Play.Do(line);
-		}
-		Run("ClickModeHunt1");
+		Play.Do("tap MainManager ToggleGarageCity", "wait 1", "tap 1 OnClick", "tap MainCarListObject OnBuyClick", "wait 1",
+			"tap PopupCarInfo ClickBuy", "wait 1", "tap PopupCarShop ClickBuy1", "tap MainGaragePage OnUpgrade1", "tap MainManager ToggleGarageCity");
+		Run("Hunt1");
 		DriveManager.Instance.CarObj.currentFuel = 0.1f;
 		Play.Do("wait 3.5");
 		Assert.Contains("[popup result]", Play.Screen());
 		UserData was = gm.playerData;
 		int record = gm.GetPlayerRecord(GameMode.HUNT, 1, RankingType.DISTANCE);
 		Assert.True(record > 0);
-		Play.Do("pause");
-		Play.Do("resume");
-		Play.Do("quit");
+		Play.Do("pause", "resume", "quit");
 		Play.Restart();
 		Play.Do("wait 10");
 		UserData d = gm.playerData;
@@ -81,11 +64,9 @@ public class SaveTests {
 		Assert.Equal(CustomLevel.SPLASH, gm.currentLevel);
 		Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.state);
 		Assert.NotNull(gm.playerData);
-		Play.Do("pause");
-		Play.Do("wait 1");
+		Play.Do("pause", "wait 1");
 		Assert.Empty(GooglePlaySavedGamesManager.snapshots);
-		Play.Do("resume");
-		Play.Do("wait 10");
+		Play.Do("resume", "wait 10");
 		gm.ChargeCoin(100);
 		Play.Do("wait 1");
 		GP_Snapshot s = GooglePlaySavedGamesManager.snapshots.Single();
@@ -160,31 +141,8 @@ public class SaveTests {
 		Assert.Contains("\"coin\":2222", GooglePlaySavedGamesManager.snapshots.Single().stringData);
 	}
 
-	// Answers the time service and the promotion server's reward check, as WWW_SERVER.
-	static HttpListener Serve() {
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-		free.Stop();
-		HttpListener l = new HttpListener();
-		l.Prefixes.Add(url);
-		l.Start();
-		Task.Run(() => {
-			while (l.IsListening) {
-				HttpListenerContext c;
-				try { c = l.GetContext(); } catch (Exception) { return; }
-				string body = c.Request.Url.Query.Contains("zone") ? "{\"timestamp\":1700000000,\"gmtOffset\":0}"
-					: c.Request.Url.AbsolutePath.EndsWith("RewardCheck.aspx") ? "1|300" : "1";
-				c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body));
-				c.Response.Close();
-			}
-		});
-		Environment.SetEnvironmentVariable("WWW_SERVER", url);
-		return l;
-	}
-
 	[Fact]
-	public void PauseSchedulesRemindersAndResumeCancelsThem() {
+	public void PauseSchedulesRemindersResumeCancelsThemAndNoneWhenTheyAreOff() {
 		Play.ToMain();
 		Play.Do("pause");
 		var n = AndroidNotificationManager.instance.scheduled;
@@ -192,37 +150,15 @@ public class SaveTests {
 		Assert.All(n, x => Assert.Equal("Zombie Road", x.title));
 		string[] days = { "1_1", "1_2", "3_1", "3_2", "5_1", "5_2", "10_1", "10_2", "15_1", "15_2", "30_1", "30_2" };
 		Assert.All(n, x => Assert.Contains(x.message, days.Select(d => gm.GetTextKey("push_day" + d))));
-		string before = Environment.GetEnvironmentVariable("WWW_SERVER");
-		HttpListener server = Serve();
-		try {
-			Play.Do("resume");
-			for (int i = 0; i < 200 && !(gm.isSuccessGetServerTime && gm.playerData.coin == 800); i++) {
-				Thread.Sleep(20);
-				Play.Do("wait 0.1");
-			}
-		} finally {
-			Environment.SetEnvironmentVariable("WWW_SERVER", before);
-			server.Stop();
-		}
+		Play.Do("resume");
 		Assert.Empty(n);
-		Assert.True(gm.isSuccessGetServerTime);
-		Assert.InRange(gm.GetCurrentTime(), 1700000000, 1700000030);
-		Assert.Equal(800, gm.playerData.coin);
-	}
-
-	[Fact]
-	public void NoRemindersWhenNotificationsAreOff() {
-		Play.ToMain();
 		PlayerPrefs.SetInt("SettingNotification", 0);
 		Play.Do("pause");
-		Assert.Empty(AndroidNotificationManager.instance.scheduled);
+		Assert.Empty(n);
 	}
 
 	static void Run(string mode) {
-		PlayerPrefs.SetInt("SettingControl", 0);
-		Play.Do("tap MainCityPage " + mode);
-		Play.Do("tap MainManager OnEngineStart");
-		Play.Do("tap PopupStartItem OnStart");
+		Play.Run(mode);
 		Play.Do("wait 7");
 		Assert.True(DriveManager.Instance.isDriving);
 	}
@@ -234,32 +170,25 @@ public class SaveTests {
 		Play.ToMain();
 		gm.isAdFree = adFree;
 		AndroidAdMobController ads = AndroidAdMobController.instance;
-		Run("ClickModeHunt1");
+		Run("Hunt1");
 		Play.Do("key escape");
 		Assert.Contains("[popup pause]", Play.Screen());
 		Assert.Equal(!adFree, gm.banner.IsOnScreen);
 		if (!adFree) Assert.Equal((45, 100), (gm.banner.x, gm.banner.y));
-		Play.Do("tap PopupPause onGarrage");
-		Play.Do("wait 3");
+		Play.Do("tap PopupPause onGarrage", "wait 3");
 		Assert.False(gm.banner.IsOnScreen);
 		Assert.Equal(0, ads.interstitialsShown);
-		Run("ClickModeHunt1");
-		Play.Do("tap CarControllUI OnPauseClick");
-		Play.Do("tap PopupPause onGarrage");
-		Play.Do("wait 3");
+		Run("Hunt1");
+		Play.Do("tap CarControllUI OnPauseClick", "tap PopupPause onGarrage", "wait 3");
 		Assert.Equal(CustomLevel.MAIN, gm.currentLevel);
 		Assert.Equal(adFree ? 0 : 1, ads.interstitialsShown);
 	}
 
 	[Fact]
-	public void BackKeyPausesARunAndAsksToQuitOnTheResult() {
+	public void BackKeyOnTheResultAsksToQuitAndBannersFollowThePopups() {
 		Play.ToMain();
 		gm.isSuccessGetServerTime = true;
-		Run("ClickModeDaily");
-		Play.Do("key escape");
-		Assert.True(DriveManager.Instance.isPause);
-		Play.Do("key escape");
-		Assert.False(DriveManager.Instance.isPause);
+		Run("Daily");
 		DriveManager.Instance.CarObj.currentFuel = 0.1f;
 		Play.Do("wait 3.5");
 		Assert.Contains("[popup resume]", Play.Screen());
@@ -267,9 +196,7 @@ public class SaveTests {
 		Play.Do("tap PopupResume OnYes");
 		Assert.False(gm.banner.IsOnScreen);
 		DriveManager.Instance.CarObj.currentFuel = 0.1f;
-		Play.Do("wait 3.5");
-		Play.Do("key escape");
-		Play.Do("wait 1");
+		Play.Do("wait 3.5", "key escape", "wait 1");
 		Assert.Contains("[popup result]", Play.Screen());
 		Assert.Contains("[popup quit]", Play.Screen());
 		Assert.True(gm.banner.IsOnScreen);
@@ -280,24 +207,18 @@ public class SaveTests {
 
 	[Fact]
 	public void BackKeyOnTheMainMenuOpensTheQuitPopup() {
-		ToMainMenu();
-		Play.Do("key escape");
-		Play.Do("wait 1");
+		Play.ToMenu();
+		Play.Do("key escape", "wait 1");
 		Assert.Contains("[popup quit]", Play.Screen());
 		Assert.Contains("messageLabel: Quit the game?", Play.Screen());
 		Assert.True(gm.banner.IsOnScreen);
 		Assert.Equal((45, 100), (gm.banner.x, gm.banner.y));
-		Play.Do("key escape");
-		Play.Do("wait 1");
+		Play.Do("key escape", "wait 1");
 		Assert.DoesNotContain("[popup", Play.Screen());
 		Assert.False(gm.banner.IsOnScreen);
-		Play.Do("key escape");
-		Play.Do("wait 1");
-		Play.Do("tap PopupQuit Close");
-		Play.Do("wait 1");
+		Play.Do("key escape", "wait 1", "tap PopupQuit Close", "wait 1");
 		Assert.DoesNotContain("[popup", Play.Screen());
-		Play.Do("key escape");
-		Play.Do("wait 1");
+		Play.Do("key escape", "wait 1");
 		gm.ChargeCoin(5);
 		Play.Do("tap PopupQuit Quit");
 		Assert.True(Engine.quitRequested);

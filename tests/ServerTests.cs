@@ -41,93 +41,59 @@ public class ServerTests : IDisposable {
 		}
 	}
 
-	// Runs the game on until the condition holds (a reply may come some frames later).
-	static void Until(Func<bool> condition) {
-		Stopwatch w = Stopwatch.StartNew();
-		while (!condition()) {
-			Assert.True(w.Elapsed.TotalSeconds < 15, "timed out");
-			Thread.Sleep(20);
-			Play.Do("wait 0.1");
-		}
-	}
-
-	static void ToMain() {
-		Play.NewPlayer();
-		Until(() => gm.GetCurrentTime() != 0);
-		Play.Do("wait 10");
-	}
-
-	// A new player's first visit: language, then job; the daily bonus (if it opened) waits behind them.
-	static void FirstVisit() {
-		Play.Do("tap PopupSettingLanguage OnEnglish");
-		Play.Do("wait 1");
-		Play.Do("tap PopupJobSelect OnSelectJob1");
-		Play.Do("tap PopupJobSelect OnSelectJob1");
-		Play.Do("wait 1");
-		Play.Do("tap PopupMessage OnBtnYes");
-		Play.Do("wait 3");
-	}
-
 	static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
 	// Statics outlive a restart in this process: drop the list handlers of popups that a reset destroyed.
-	static void OpenPromotion(bool listed = true) {
+	static void OpenPromotion() {
 		PromotionProtocol.ActionGetListComplete = a => { };
-		Play.Do("tap UIManager OpenPromotion");
-		if (listed) Until(() => Play.Screen().Contains("nameLabel: Zombie Road"));
-		else Thread.Sleep(500);
+		Play.Do("tap UIManager OpenPromotion", "wait 1");
 	}
 
 	[Fact]
 	public void ServerTimeIsFetchedAtStartAndOnResume() {
 		Play.NewPlayer();
-		Until(() => gm.isSuccessGetServerTime);
+		Play.Do("wait 0.1");
+		Assert.True(gm.isSuccessGetServerTime);
 		long t = gm.GetCurrentTime();
 		Assert.InRange(t - Now, -1, 1);
 		Play.Do("wait 5.5");
 		Assert.Equal(t + 5, gm.GetCurrentTime());
-		Play.Do("resume");
-		Until(() => gm.isSuccessGetServerTime && gm.GetCurrentTime() < t + 5);
+		Play.Do("resume", "wait 0.1");
+		Assert.True(gm.isSuccessGetServerTime);
 		Assert.InRange(gm.GetCurrentTime() - Now, -1, 1);
 	}
 
 	[Fact]
 	public void DailyBonusOpensOnTheFirstVisitOfADay() {
-		ToMain();
-		FirstVisit();
+		Play.ToMain();
+		Play.Choose(1);
 		Assert.Contains("[popup daily_bonus]", Play.Screen());
-		Play.Do("tap PopupDailyBonus OpenCard2");
-		Play.Do("wait 5");
+		Play.Do("wait 2", "tap PopupDailyBonus OpenCard2", "wait 5");
 		string s = Play.Screen();
 		int coin = int.Parse(Regex.Match(s, @"coinLabel2: X (\d+)").Groups[1].Value);
 		int ticket = int.Parse(Regex.Match(s, @"ticketLabel2: X (\d+)").Groups[1].Value);
 		Assert.Equal(500 + coin, gm.playerData.coin);
 		Assert.Equal(ticket, gm.playerData.ticket);
-		Play.Do("tap PopupDailyBonus Close");
-		Play.Do("wait 2");
+		Play.Do("tap PopupDailyBonus Close", "wait 2");
 		Assert.DoesNotContain("daily_bonus", Play.Screen());
 		Play.Do("quit");
 		Play.Restart();
-		Until(() => gm.isSuccessGetServerTime);
 		Play.Do("wait 10");
 		Assert.Null(UIManager.Instance.GetCurrentPopup());
 	}
 
 	[Fact]
 	public void DailyBonusComesBackTheNextDayAndYesterdaysTicketsLapse() {
-		ToMain();
-		FirstVisit();
-		Play.Do("tap PopupDailyBonus OpenCard1");
-		Play.Do("wait 5");
+		Play.ToMain();
+		Play.Choose(1);
+		Play.Do("wait 2", "tap PopupDailyBonus OpenCard1", "wait 5");
 		long coin = gm.playerData.coin;
-		Play.Do("tap PopupDailyBonus OpenCard3");
-		Play.Do("wait 5");
+		Play.Do("tap PopupDailyBonus OpenCard3", "wait 5");
 		Assert.Equal(coin, gm.playerData.coin);
 		Assert.Equal(gm.GetToday(), gm.playerData.ticketBonusDay);
 		gm.playerData.ticket = 2;
 		gm.SetCurrentTime(gm.GetCurrentTime() + 86400);
-		Play.Do("tap PopupDailyBonus Close");
-		Play.Do("wait 2");
+		Play.Do("tap PopupDailyBonus Close", "wait 2");
 		gm.GoMain();
 		Play.Do("wait 3");
 		Assert.Equal(0, gm.playerData.ticket);
@@ -136,7 +102,7 @@ public class ServerTests : IDisposable {
 
 	[Fact]
 	public void PromotionOpensTheAppsUrlAndItsRewardComesOnceOnResume() {
-		ToMain();
+		Play.ToMain();
 		OpenPromotion();
 		string s = Play.Screen();
 		Assert.Contains("nameLabel: Zombie Road", s);
@@ -146,36 +112,30 @@ public class ServerTests : IDisposable {
 		StringWriter log = new StringWriter();
 		Console.SetOut(log);
 		try {
-			Play.Do("tap apps/1 ClickItem");
-			Until(() => log.ToString().Contains("Application.OpenURL: http://apps.example.com/moonminer"));
+			Play.Do("tap apps/1 ClickItem", "wait 0.1");
 		} finally {
 			Console.SetOut(console);
 		}
+		Assert.Contains("Application.OpenURL: http://apps.example.com/moonminer", log.ToString());
 		long coin = gm.playerData.coin;
-		Play.Do("resume");
-		Until(() => gm.playerData.coin != coin);
+		Play.Do("resume", "wait 1");
 		Assert.Equal(coin + 100, gm.playerData.coin);
-		Play.Do("resume");
-		Until(() => gm.isSuccessGetServerTime);
-		Thread.Sleep(300);
-		Play.Do("wait 1");
+		Play.Do("resume", "wait 1");
 		Assert.Equal(coin + 100, gm.playerData.coin);
 	}
 
 	[Fact]
 	public void TheAdEntryGrantsTenCoinsThenShowsTheCooldown() {
-		ToMain();
+		Play.ToMain();
 		OpenPromotion();
 		long coin = gm.playerData.coin;
 		Play.Do("tap apps/0 ClickItem");
 		Assert.Equal(coin + 10, gm.playerData.coin);
 		Assert.Equal(gm.GetCurrentTime().ToString(), PlayerPrefs.GetString("ViewAdvertiseTime"));
-		Play.Do("wait 60");
-		Play.Do("tap apps/0 ClickItem");
+		Play.Do("wait 60", "tap apps/0 ClickItem");
 		Assert.Equal(coin + 10, gm.playerData.coin);
 		Assert.Contains("Next video in 02:59:0", Play.Screen());
-		Play.Do("tap PopupPromotion Close");
-		Play.Do("wait 1");
+		Play.Do("tap PopupPromotion Close", "wait 1");
 		OpenPromotion();
 		Assert.Contains("descLabel: Next video in 02:58:5", Play.Screen());
 		PlayerPrefs.SetString("ViewAdvertiseTime", (gm.GetCurrentTime() - 3 * 3600).ToString());
@@ -186,13 +146,12 @@ public class ServerTests : IDisposable {
 	[Fact]
 	public void WithoutTheServerTheClockIsTheDevicesAndNoDailyBonusOrAppListComes() {
 		Environment.SetEnvironmentVariable("WWW_SERVER", Play.Offline);
-		ToMain();
+		Play.ToMain();
 		Assert.False(gm.isSuccessGetServerTime);
 		Assert.InRange(gm.GetCurrentTime() - Now, 0, 12);
-		FirstVisit();
+		Play.Choose(1);
 		Assert.Null(UIManager.Instance.GetCurrentPopup());
-		OpenPromotion(false);
-		Play.Do("wait 1");
+		OpenPromotion();
 		Assert.DoesNotContain("nameLabel: Zombie Road", Play.Screen());
 	}
 }

@@ -20,12 +20,9 @@ public class StartTests {
 	[Fact]
 	public void GuestLoginAsksThenGoesToTheMainMenu() {
 		Play.NewPlayer();
-		Play.Do("wait 1");
-		Play.Do("tap TitleManager OnGuestLogin");
-		Play.Do("wait 1");
+		Play.Do("wait 1", "tap TitleManager OnGuestLogin", "wait 1");
 		Assert.Contains("messageLabel: " + GameManager.Instance.GetTextKey("guest_login_facebook"), Play.Screen());
-		Play.Do("tap PopupMessage OnBtnYes");
-		Play.Do("wait 1");
+		Play.Do("tap PopupMessage OnBtnYes", "wait 1");
 		Assert.Equal(CustomLevel.MAIN, GameManager.Instance.currentLevel);
 		Assert.NotNull(MainManager.Instance);
 	}
@@ -33,54 +30,37 @@ public class StartTests {
 	[Fact]
 	public void GuestLoginDeclinedStaysOnTheTitle() {
 		Play.NewPlayer();
-		Play.Do("wait 1");
-		Play.Do("tap TitleManager OnGuestLogin");
-		Play.Do("wait 1");
-		Play.Do("tap PopupMessage OnBtnNo");
-		Play.Do("wait 1");
+		Play.Do("wait 1", "tap TitleManager OnGuestLogin", "wait 1", "tap PopupMessage OnBtnNo", "wait 1");
 		Assert.Equal(CustomLevel.SPLASH, GameManager.Instance.currentLevel);
 		Assert.DoesNotContain("[popup", Play.Screen());
 	}
 
 	[Fact]
-	public void LanguageAtFirstRunChangesTheLabels() {
+	public void LanguageAtFirstRunChangesTheLabelsAndIsNotAskedAgain() {
 		Play.ToMain();
-		Play.Do("tap PopupSettingLanguage OnKor");
-		Play.Do("wait 1");
+		Play.Do("tap PopupSettingLanguage OnKor", "wait 1");
 		Assert.Equal((int)Locale.KR, PlayerPrefs.GetInt("SettingLocale"));
 		string screen = Play.Screen();
 		Assert.Contains("[popup select_job]", screen);
 		Assert.Contains("jobName1: 정비사", screen);
-	}
-
-	[Fact]
-	public void SavedLanguageIsUsedAndNotAskedAgain() {
-		Play.ToMain();
-		Play.Do("tap PopupSettingLanguage OnJap");
-		Play.Do("wait 1");
 		Play.Do("quit");
 		Play.Restart();
 		Play.Do("wait 10");
-		string screen = Play.Screen();
+		screen = Play.Screen();
 		Assert.DoesNotContain("setting_language", screen);
-		Assert.Contains("jobName1: メカニック", screen);
+		Assert.Contains("jobName1: 정비사", screen);
 	}
 
 	[Fact]
 	public void JobSelectStoresTheJobAndViewShowsIt() {
 		Play.ToMain();
-		Play.Do("tap PopupSettingLanguage OnEnglish");
-		Play.Do("wait 1");
-		Play.Do("tap PopupJobSelect OnSelectJob2");
-		Play.Do("tap PopupJobSelect OnSelectJob2");
+		Play.Do("tap PopupSettingLanguage OnEnglish", "wait 1", "tap PopupJobSelect OnSelectJob2", "tap PopupJobSelect OnSelectJob2");
 		Play.Do("wait 1");
 		Assert.Contains("messageLabel: Become a Shooter?", Play.Screen());
-		Play.Do("tap PopupMessage OnBtnYes");
-		Play.Do("wait 1");
+		Play.Do("tap PopupMessage OnBtnYes", "wait 1");
 		Assert.Equal((int)JobType.SHOOTER, GameManager.Instance.playerData.type);
 		Assert.DoesNotContain("[popup", Play.Screen());
-		Play.Do("tap MainManager OnViewJob");
-		Play.Do("wait 1");
+		Play.Do("tap MainManager OnViewJob", "wait 1");
 		string screen = Play.Screen();
 		Assert.Contains("viewSelected2: ✔", screen);
 		Assert.DoesNotContain("viewSelected1", screen);
@@ -89,18 +69,12 @@ public class StartTests {
 	[Fact]
 	public void JobSelectConfirmsOnlyASecondTapOnTheSameJobAndNoKeepsIt() {
 		Play.ToMain();
-		Play.Do("tap PopupSettingLanguage OnEnglish");
-		Play.Do("wait 1");
-		Play.Do("tap PopupJobSelect OnSelectJob1");
-		Play.Do("tap PopupJobSelect OnSelectJob3");
+		Play.Do("tap PopupSettingLanguage OnEnglish", "wait 1", "tap PopupJobSelect OnSelectJob1", "tap PopupJobSelect OnSelectJob3");
 		string screen = Play.Screen();
 		Assert.DoesNotContain("[popup message]", screen);
 		Assert.Contains("jobFocus3", screen);
 		Assert.DoesNotContain("jobFocus1", screen);
-		Play.Do("tap PopupJobSelect OnSelectJob3");
-		Play.Do("wait 1");
-		Play.Do("tap PopupMessage OnBtnNo");
-		Play.Do("wait 1");
+		Play.Do("tap PopupJobSelect OnSelectJob3", "wait 1", "tap PopupMessage OnBtnNo", "wait 1");
 		Assert.Equal(0, GameManager.Instance.playerData.type);
 		Assert.Contains("[popup select_job]", Play.Screen());
 	}

@@ -1,5 +1,5 @@
-// Stand-in for the Android Native plugin's AdMob controller: banners and interstitials are recorded
-// (public lists and counters) and logged, nothing is shown; banners load and interstitials close on the next frame.
+// Stand-in for the Android Native plugin's AdMob controller: banners and shown interstitials are recorded
+// (public list and counter) and logged, nothing is shown; banners load and interstitials close on the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,11 +8,8 @@ public enum GADBannerSize { BANNER, FULL_BANNER, MEDIUM_RECTANGLE }
 
 public class GoogleMobileAdBanner {
 	public int id;
-	public GADBannerSize size;
-	public TextAnchor anchor;
 	public int x;
 	public int y;
-	public bool IsLoaded;
 	public bool IsOnScreen;
 	public Action<GoogleMobileAdBanner> OnLoadedAction;
 
@@ -34,33 +31,26 @@ public class GoogleMobileAdBanner {
 }
 
 public class AndroidAdMobController : SA_Singleton<AndroidAdMobController> {
-	public string bannersUnitId;
-	public string interstisialsUnitId;
-	public List<string> keywords = new List<string>();
 	public List<GoogleMobileAdBanner> banners = new List<GoogleMobileAdBanner>();
-	public int interstitialLoadRequests;
 	public bool isInterstitialLoaded;
 	public int interstitialsShown;
 	int nextBannerId = 1;
 
 	public void Init(string bannerUnitId) {
-		bannersUnitId = bannerUnitId;
 	}
 
 	public void SetInterstisialsUnitID(string unitId) {
-		interstisialsUnitId = unitId;
 	}
 
 	public void AddKeyword(string keyword) {
-		keywords.Add(keyword);
 	}
 
 	public GoogleMobileAdBanner CreateAdBanner(TextAnchor anchor, GADBannerSize size) {
-		return AddBanner(new GoogleMobileAdBanner { anchor = anchor, size = size });
+		return AddBanner(new GoogleMobileAdBanner());
 	}
 
 	public GoogleMobileAdBanner CreateAdBanner(int x, int y, GADBannerSize size) {
-		return AddBanner(new GoogleMobileAdBanner { x = x, y = y, size = size });
+		return AddBanner(new GoogleMobileAdBanner { x = x, y = y });
 	}
 
 	GoogleMobileAdBanner AddBanner(GoogleMobileAdBanner banner) {
@@ -70,7 +60,6 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController> {
 			if (!banners.Contains(banner)) {
 				return;
 			}
-			banner.IsLoaded = true;
 			banner.IsOnScreen = true;
 			banner.OnLoadedAction?.Invoke(banner);
 		});
@@ -82,7 +71,6 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController> {
 	}
 
 	public void LoadInterstitialAd() {
-		interstitialLoadRequests++;
 		isInterstitialLoaded = true;
 	}
 

@@ -13,7 +13,6 @@ public class GoogleProductTemplate {
 
 public class GooglePurchaseTemplate {
 	public string SKU;
-	public string orderId;
 }
 
 public class BillingResult : GooglePlayResult {
@@ -40,7 +39,6 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 	public AndroidInventory inventory = new AndroidInventory();
 	public List<string> purchaseRequests = new List<string>();
 	List<string> skus = new List<string>();
-	int orders;
 
 	public void addProduct(string SKU) {
 		skus.Add(SKU);
@@ -63,7 +61,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 				ActionProductPurchased?.Invoke(new BillingResult(false, "unpaid", null));
 				return;
 			}
-			GooglePurchaseTemplate p = new GooglePurchaseTemplate { SKU = SKU, orderId = "local." + ++orders };
+			GooglePurchaseTemplate p = new GooglePurchaseTemplate { SKU = SKU };
 			inventory.purchases.Add(p);
 			ActionProductPurchased?.Invoke(new BillingResult(true, "purchased", p));
 		});

@@ -7,13 +7,7 @@ using UnityEngine;
 
 namespace UnionAssets.FLE {
 	public class CEvent {
-		public string name;
 		public object data;
-
-		public CEvent(string name, object data) {
-			this.name = name;
-			this.data = data;
-		}
 	}
 
 	public class EventDispatcher : MonoBehaviour {
@@ -46,7 +40,7 @@ namespace UnionAssets.FLE {
 		}
 
 		public void dispatchEvent(string name, object data = null) {
-			CEvent e = new CEvent(name, data);
+			CEvent e = new CEvent { data = data };
 			foreach (Action<CEvent> l in Listeners(withEvent, name).ToArray()) {
 				l(e);
 			}

@@ -37,7 +37,6 @@ public class GPAchievement {
 	public string name;
 	public GPAchievementState state;
 	public int currentSteps;
-	public int totalSteps;
 }
 
 public class GPScore {
@@ -132,12 +131,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager> {
 	}
 
 	public void IncrementAchievementById(string id, int steps) {
-		GPAchievement a = GetAchievement(id);
-		a.currentSteps += steps;
-		if (a.totalSteps > 0 && a.currentSteps >= a.totalSteps) {
-			a.currentSteps = a.totalSteps;
-			a.state = GPAchievementState.STATE_UNLOCKED;
-		}
+		GetAchievement(id).currentSteps += steps;
 		Later(() => dispatchEvent(ACHIEVEMENT_UPDATED, new GooglePlayResult(true, id)));
 	}
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class LocalNotificationTemplate {
-	public int id;
 	public string title;
 	public string message;
 	public int seconds;
@@ -12,12 +11,10 @@ public class LocalNotificationTemplate {
 
 public class AndroidNotificationManager : SA_Singleton<AndroidNotificationManager> {
 	public List<LocalNotificationTemplate> scheduled = new List<LocalNotificationTemplate>();
-	int lastId;
 
-	public int ScheduleLocalNotification(string title, string message, int seconds) {
-		scheduled.Add(new LocalNotificationTemplate { id = ++lastId, title = title, message = message, seconds = seconds });
+	public void ScheduleLocalNotification(string title, string message, int seconds) {
+		scheduled.Add(new LocalNotificationTemplate { title = title, message = message, seconds = seconds });
 		Debug.Log("Notification in " + seconds + " s: " + title + " / " + message);
-		return lastId;
 	}
 
 	public void CancelAllLocalNotifications() {

@@ -3,7 +3,7 @@
 using UnityEngine;
 
 public class UICamera : MonoBehaviour {
-	public LayerMask eventReceiverMask = -1;
+	public LayerMask eventReceiverMask;
 }
 
 public class UIInput : MonoBehaviour {

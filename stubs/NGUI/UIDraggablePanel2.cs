@@ -4,8 +4,8 @@
 // template may sit anywhere). Awake and Init deactivate the template, so the grid never lays it out nor returns it
 // from GetChild. Clones are named after their index.
 // Init(count, cb) removes the old items, then per index clones the template under Grid, activates it, wraps it in a
-// UIListItem (Target = clone, Index = index; the clone's cUIScrollListBase, if any, gets ListItem = it), links it after
-// the previous item (ListItemBase.Prev/Next), calls cb(item, index), and finally calls Grid.Reposition().
+// UIListItem (Target = clone, Index = index), links it after the previous item (ListItemBase.Prev/Next), calls
+// cb(item, index), and finally calls Grid.Reposition().
 // One item per index; HeadToTail/TailToHead move an end item to the other end, SetIndex* renumber the chain from
 // that end (items whose index falls outside 0..count-1 are deactivated and get no callback), UpdatePosition puts
 // every item at its index's grid slot. ResetPosition puts the panel back where it was on Awake.
@@ -17,7 +17,6 @@ public class UIListItem : ListItemBase {
 }
 
 public class cUIScrollListBase : MonoBehaviour {
-	public UIListItem ListItem;
 }
 
 public class UIDraggablePanel2 : UIScrollView {
@@ -52,8 +51,6 @@ public class UIDraggablePanel2 : UIScrollView {
 			go.transform.localPosition = Vector3.zero;
 			go.SetActive(true);
 			UIListItem item = new UIListItem { Target = go, Index = i };
-			cUIScrollListBase owner = go.GetComponent<cUIScrollListBase>();
-			if (owner != null) owner.ListItem = item;
 			if (mTail == null) {
 				mHead = item;
 			} else {

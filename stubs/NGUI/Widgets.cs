@@ -54,17 +54,13 @@ public class UIAtlas : MonoBehaviour {
 
 public class UISpriteAnimation : MonoBehaviour {
 	public int framesPerSecond = 30;
-	public bool isPlaying { get; private set; } = true;
 
 	public void Play() {
-		isPlaying = true;
 	}
 
 	public void Pause() {
-		isPlaying = false;
 	}
 
 	public void ResetToBeginning() {
-		isPlaying = true;
 	}
 }

@@ -1,7 +1,6 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): records what was asked in public static
-// members and shows nothing; a show answers ShowResult.Failed.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): ready once initialized; shows nothing, a show answers
+// ShowResult.Failed.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements {
 	public enum ShowResult { Failed }
@@ -13,8 +12,6 @@ namespace UnityEngine.Advertisements {
 
 	public static class Advertisement {
 		public static string gameId;
-		public static bool testMode;
-		public static List<string> shownZones = new List<string>();
 
 		public static bool isSupported {
 			get { return true; }
@@ -24,7 +21,6 @@ namespace UnityEngine.Advertisements {
 
 		public static void Initialize(string appId, bool testMode) {
 			gameId = appId;
-			Advertisement.testMode = testMode;
 		}
 
 		public static bool isReady() {
@@ -32,7 +28,6 @@ namespace UnityEngine.Advertisements {
 		}
 
 		public static void Show(string zoneId, ShowOptions options) {
-			shownZones.Add(zoneId);
 			options?.resultCallback?.Invoke(ShowResult.Failed);
 		}
 	}

@@ -1,7 +1,4 @@
 // Stand-in for UnityEngine rendering/audio components and assets (Unity engine): they keep what is set and draw or play nothing.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine {
 	public class Sprite : Object {
 	}
@@ -9,24 +6,16 @@ namespace UnityEngine {
 	public enum TextureFormat { RGB24 = 3 }
 
 	public class Texture : Object {
-		public int width { get; protected set; }
-		public int height { get; protected set; }
 	}
 
 	public class Texture2D : Texture {
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) {
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
 	}
 
 	public class Material : Object {
-		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		public Material() { }
-		public void SetTexture(string name, Texture texture) { textures[name] = texture; }
-		public Texture GetTexture(string name) => textures.TryGetValue(name, out Texture t) ? t : null;
+		public void SetTexture(string name, Texture texture) { }
 	}
 
 	public class Renderer : Component {
@@ -38,7 +27,7 @@ namespace UnityEngine {
 		public Color color = Color.white;
 	}
 
-	public enum TransparencySortMode { Default, Perspective, Orthographic }
+	public enum TransparencySortMode { Perspective }
 
 	public class Camera : Behaviour {
 		public float fieldOfView = 60f;
@@ -65,7 +54,7 @@ namespace UnityEngine {
 	}
 
 	public class AudioClip : Object {
-		public float length { get; internal set; }
+		public float length { get; }
 	}
 
 	public class AudioSource : Behaviour {
@@ -74,9 +63,8 @@ namespace UnityEngine {
 		public float pitch = 1f;
 		public bool loop;
 		public bool mute;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Pause() { isPlaying = false; }
+		public void Play() { }
+		public void Pause() { }
 	}
 
 	public class AudioListener : Behaviour {

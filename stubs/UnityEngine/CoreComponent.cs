@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour (Unity engine): component lookups on the owner,
 // enabled with OnEnable/OnDisable, Invoke by method name on scaled time, coroutines.
-using System;
 using System.Collections;
 
 namespace UnityEngine {
@@ -10,10 +9,7 @@ namespace UnityEngine {
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, null, options);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component {
@@ -35,13 +31,8 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, started, live;
 
-		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) {
-			Engine.invokes.Add(new Invocation { target = this, method = methodName, at = Time.now + time, repeat = repeatRate });
-		}
-		public void CancelInvoke() => Engine.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && (i.cancelled = true));
+		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Invocation { target = this, method = methodName, at = Time.now + time });
 		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName && (i.cancelled = true));
-		public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => ReferenceEquals(i.target, this) && i.method == methodName);
 
 		public Coroutine StartCoroutine(IEnumerator routine) {
 			if (!gameObject.activeInHierarchy) {
@@ -52,14 +43,6 @@ namespace UnityEngine {
 			Engine.coroutines.Add(c);
 			c.Advance();
 			return c;
-		}
-		public void StopCoroutine(Coroutine routine) {
-			if (routine != null) routine.done = true;
-		}
-		public void StopCoroutine(IEnumerator routine) {
-			foreach (Coroutine c in Engine.coroutines) {
-				if (c.routine == routine) c.done = true;
-			}
 		}
 		public void StopAllCoroutines() {
 			foreach (Coroutine c in Engine.coroutines) {
@@ -72,7 +55,6 @@ namespace UnityEngine {
 		internal MonoBehaviour target;
 		internal string method;
 		internal double at;
-		internal float repeat;
 		internal bool cancelled;
 	}
 }

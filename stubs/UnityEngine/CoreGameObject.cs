@@ -69,7 +69,6 @@ namespace UnityEngine {
 			foreach (Transform child in transform.children) child.gameObject.Collect(includeInactive, found);
 		}
 
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			if (!activeInHierarchy) return;
 			bool received = false;

@@ -41,8 +41,7 @@ namespace UnityEngine {
 			foreach (Object o in Find(type)) return o;
 			return null;
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
-		public static Object[] FindObjectsOfType(Type type) => new List<Object>(Find(type)).ToArray();
+		public static T[] FindObjectsOfType<T>() where T : Object => new List<Object>(Find(typeof(T))).ConvertAll(o => (T)o).ToArray();
 
 		static IEnumerable<Object> Find(Type type) {
 			for (int i = 0; i < Engine.objects.Count; i++) {

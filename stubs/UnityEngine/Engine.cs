@@ -17,7 +17,7 @@ namespace UnityEngine {
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static int deferDepth;
-		internal static string pendingScene, sceneName = "";
+		internal static string pendingScene;
 
 		public static bool quitRequested { get; internal set; }
 
@@ -37,7 +37,6 @@ namespace UnityEngine {
 			Resources.cache.Clear();
 			deferDepth = 0;
 			pendingScene = null;
-			sceneName = "";
 			quitRequested = false;
 			Time.Reset();
 			Input.Reset();
@@ -55,7 +54,6 @@ namespace UnityEngine {
 				if (go.transform.parent == null && !go.isAsset && !go.dontDestroy) DestroyNow(go);
 			}
 			DestroyQueued();
-			sceneName = name;
 			Deferred(build);
 		}
 
@@ -67,12 +65,8 @@ namespace UnityEngine {
 			}
 			foreach (Invocation i in invokes.OrderBy(x => x.at).ToArray()) {
 				if (i.cancelled || i.at > Time.now) continue;
-				if (i.repeat > 0f) {
-					i.at += i.repeat;
-				} else {
-					i.cancelled = true;
-					invokes.Remove(i);
-				}
+				i.cancelled = true;
+				invokes.Remove(i);
 				if (i.target.destroyed) continue;
 				MethodInfo m = FindMethod(i.target.GetType(), i.method, 0);
 				if (m == null) LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");

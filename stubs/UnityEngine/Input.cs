@@ -1,24 +1,20 @@
-// Stand-in for UnityEngine.Input, Touch and TouchPhase (Unity engine): acceleration, touches and key presses that the
-// host sets; a pressed key reads as GetKeyDown during the next frame only.
+// Stand-in for UnityEngine.Input and Touch (Unity engine): acceleration and key presses that the host sets (there is no
+// touch screen, so touches is empty); a pressed key reads as GetKeyDown during the next frame only.
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch {
 		public Vector2 position;
-		public TouchPhase phase;
 	}
 
 	public static class Input {
 		static HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 
 		public static Vector3 acceleration { get; private set; }
-		public static Touch[] touches { get; private set; } = new Touch[0];
+		public static Touch[] touches { get; } = new Touch[0];
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
 		public static void SetAcceleration(Vector3 value) => acceleration = value;
-		public static void SetTouches(Touch[] value) => touches = value ?? new Touch[0];
 		public static void PressKey(KeyCode key) => pressed.Add(key);
 
 		internal static void NextFrame() {
@@ -30,7 +26,6 @@ namespace UnityEngine {
 			pressed.Clear();
 			down.Clear();
 			acceleration = Vector3.zero;
-			touches = new Touch[0];
 		}
 	}
 }

@@ -19,13 +19,11 @@ namespace UnityEngine {
 	public class WWW : CustomYieldInstruction {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task fetch;
-		volatile bool done;
 
 		readonly string url;
 		public string error { get; private set; }
-		public byte[] bytes { get; private set; } = new byte[0];
+		byte[] bytes = new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes);
-		public bool isDone => done;
 		// A coroutine waiting on the request goes on in the first frame after it: the frame waits for the answer,
 		// so a run goes the same way however fast the network answers.
 		public override bool keepWaiting => !fetch.Wait(TimeSpan.FromSeconds(35));
@@ -50,20 +48,16 @@ namespace UnityEngine {
 			} catch (Exception e) {
 				error = e.GetBaseException().Message;
 			}
-			done = true;
 		}
 
 		public Texture2D texture => Png(bytes);
 
-		// A PNG gives a texture of its size (pixels are not decoded); anything else gives null.
-		internal static Texture2D Png(byte[] b) {
-			if (b.Length < 24 || b[0] != 0x89 || b[1] != 'P' || b[2] != 'N' || b[3] != 'G') return null;
-			return new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23], TextureFormat.RGB24, false);
-		}
+		// A PNG gives a texture (pixels are not decoded); anything else gives null.
+		internal static Texture2D Png(byte[] b) =>
+			b.Length > 3 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G' ? new Texture2D(0, 0, TextureFormat.RGB24, false) : null;
 
 		public static string EscapeURL(string s) => EscapeURL(s, Encoding.UTF8);
 		public static string EscapeURL(string s, Encoding e) => HttpUtility.UrlEncode(s, e);
-		public static string UnEscapeURL(string s) => UnEscapeURL(s, Encoding.UTF8);
 		public static string UnEscapeURL(string s, Encoding e) => HttpUtility.UrlDecode(s, e);
 	}
 

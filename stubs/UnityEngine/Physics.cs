@@ -16,18 +16,11 @@ namespace UnityEngine {
 		internal override Vector3 localCenter => center;
 	}
 
-	public class SphereCollider : Collider {
-		public Vector3 center;
-		public float radius = 0.5f;
-		internal override Vector3 localSize => new Vector3(2 * radius, 2 * radius, 2 * radius);
-		internal override Vector3 localCenter => center;
-	}
-
 	public class Rigidbody : Component {
 	}
 
 	public class Collision {
-		public Collider collider { get; }
+		readonly Collider collider;
 		public GameObject gameObject => collider.gameObject;
 		public Transform transform => collider.transform;
 		internal Collision(Collider other) { collider = other; }

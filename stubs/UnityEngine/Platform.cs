@@ -9,12 +9,11 @@ namespace UnityEngine {
 	public static class Screen {
 		public static int width => 1280;
 		public static int height => 720;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		public static int sleepTimeout { get; set; }
 	}
 
 	public static class SleepTimeout {
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public struct Resolution {
@@ -22,10 +21,10 @@ namespace UnityEngine {
 		public int height { get; set; }
 	}
 
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceType { Desktop }
 
 	public static class SystemInfo {
-		public static int systemMemorySize => 2048;
+		public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20);
 		public static int graphicsMemorySize => 512;
 		public static string deviceModel => "PC";
 		public static string deviceName => Environment.MachineName;
@@ -33,16 +32,16 @@ namespace UnityEngine {
 	}
 
 	public static class QualitySettings {
-		public static int pixelLightCount { get; set; } = 4;
+		public static int pixelLightCount { get; set; }
 	}
 
 	public enum RuntimePlatform { WindowsEditor = 7, LinuxPlayer = 13 }
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleLeft, MiddleCenter }
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }

@@ -1,13 +1,13 @@
 // Stand-in for UnityEngine.Resources and TextAsset (Unity engine): Load(path) looks the path up case-insensitively under
 // the output's Resources/ folder; .json/.txt give a TextAsset, .prefab an inactive template GameObject (see Prefab.cs),
-// .png a Texture2D of its size.
+// .png a Texture2D.
 using System;
 using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine {
 	public class TextAsset : Object {
-		public string text { get; }
+		readonly string text;
 		public TextAsset(string text) { this.text = text; }
 		public override string ToString() => text;
 	}

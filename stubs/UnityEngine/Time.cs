@@ -4,7 +4,6 @@ namespace UnityEngine {
 	public static class Time {
 		internal static double now, real;
 
-		public static float time => (float)now;
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup => (float)real;

@@ -112,7 +112,8 @@ public class CarControllUI : MonoBehaviour {
 	public CarSpeedLineManager speedEffect;
 
 	public void UpdateEffectIcon(int iconNum, string sprite) {
-
+		effectIcons[iconNum].gameObject.SetActive(!string.IsNullOrEmpty(sprite));
+		effectIcons[iconNum].spriteName = sprite;
 	}
 
 	/// <summary>
@@ -560,7 +561,7 @@ public class CarControllUI : MonoBehaviour {
 	}
 
 	public void UpdateHP(float current, float max) {
-
+		hpBar.fillAmount = current / max;
 	}
 
 	public void IconEffectGetHP(float amount) {

@@ -1033,6 +1033,7 @@ public class GameManager : MonoBehaviour {
 			UIManager.Instance.OpenMessage(GetTextKey("buy_car_success"));
 			if(currentLevel == CustomLevel.MAIN && MainManager.Instance != null){
 				MainManager.Instance.UpdateCar();			
+				MainManager.Instance.UpdatePlayerInfo();
 			}
 		}
 	}
@@ -1056,6 +1057,7 @@ public class GameManager : MonoBehaviour {
 			UIManager.Instance.OpenMessage(GetTextKey("buy_car_success"));
 			if(currentLevel == CustomLevel.MAIN && MainManager.Instance != null){
 				MainManager.Instance.UpdateCar();			
+				MainManager.Instance.UpdatePlayerInfo();
 			}
 		}
 	}
@@ -1206,6 +1208,7 @@ public class GameManager : MonoBehaviour {
 			UpdateCityList();
 			UIManager.Instance.OpenMessage(string.Format(GetTextKey("buy_city_success"),cityList[cityId].name));
 			MainManager.Instance.cityPage.SetPage();
+			MainManager.Instance.UpdatePlayerInfo();
 		}
 	}
 

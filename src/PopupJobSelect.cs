@@ -91,12 +91,16 @@ public class PopupJobSelect : Popup
 	}
 	
 	/// <summary>
-	/// Runs only after the player confirms; the job is stored and the popup is destroyed directly,
-	/// not slid out.
+	/// Runs only after the player confirms; the job is stored, the main menu's player info shows it,
+	/// and the popup is destroyed directly, not slid out.
 	/// </summary>
 	private void popupCallback()
 	{
 		SetJob(currentSelectJob);
+		if(MainManager.Instance != null)
+		{
+			MainManager.Instance.UpdatePlayerInfo();
+		}
 		destroyObj();
 	}
 	

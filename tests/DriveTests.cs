@@ -216,8 +216,8 @@ public class DriveTests {
 
 	[Fact]
 	public void DailyOffersOneResumeThenSubmitsTheNewBest() {
+		using var server = Play.Server();
 		Play.ToMain();
-		gm.isSuccessGetServerTime = true;
 		Play.Run("Daily");
 		Play.Do("wait 7");
 		Assert.Equal(GameMode.DAILY, gm.currentMode);
@@ -335,13 +335,17 @@ public class DriveTests {
 	[Fact]
 	public void EveryTenthZombieInARowAddsAPercentAndAnObstacleEndsTheCombo() {
 		Driving();
+		UISprite comboIcon = dm.controllUI.effectIcons[1];
 		for (int i = 1; i <= 21; i++) {
 			dm.Combo(true, car.transform.position);
 			float bonus = i > 20 ? 0.02f : i > 10 ? 0.01f : 0f;
 			Assert.Equal(car.defaultMaxSpeed * (1f + bonus), car.maxSpeed, 5);
+			Assert.Equal(i > 10, comboIcon.gameObject.activeSelf);
 		}
+		Assert.Equal("icon_effect_combo", comboIcon.spriteName);
 		dm.Combo(false, car.transform.position);
 		Assert.Equal(car.defaultMaxSpeed, car.maxSpeed);
+		Assert.False(comboIcon.gameObject.activeSelf);
 		for (int i = 1; i <= 11; i++) dm.Combo(true, car.transform.position);
 		Assert.Equal(car.defaultMaxSpeed * 1.01f, car.maxSpeed, 5);
 	}
@@ -354,6 +358,7 @@ public class DriveTests {
 		foreach ((string name, float hp) in hits) {
 			Ahead<Obstacle>(name, 200f).CarHit(car);
 			Assert.Equal(hp, car.GetCurrentHP(), 3);
+			Assert.Equal(hp, dm.controllUI.hpBar.fillAmount, 3);
 		}
 		Assert.Equal(0f, car.accel);
 		Play.Do("wait 1.1");

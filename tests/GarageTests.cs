@@ -72,6 +72,7 @@ public class GarageTests {
 		Assert.Contains("[popup car_shop]", Play.Screen());
 		Play.Do("tap PopupCarShop ClickBuy1");
 		Assert.Equal(200, pd.coin);
+		Assert.Equal("200", mm.coinRemainLabel.text);
 		Assert.Equal(gm.GetCurrentTime() + 86400, pd.hasCarFinish["5"]);
 		Assert.DoesNotContain(5, pd.hasCar);
 		Assert.Equal(5, gm.currentCar.carId);
@@ -91,6 +92,7 @@ public class GarageTests {
 		Play.Do("tap MainCityPage OnBuyClick");
 		Assert.Contains(2, pd.hasCity);
 		Assert.Equal(100, pd.coin);
+		Assert.Equal("100", mm.coinRemainLabel.text);
 		Assert.False(mm.cityPage.buyBtnObject.activeSelf);
 		Assert.Equal(string.Format(gm.GetTextKey("buy_city_success"), "Tokyo"), Play.Message());
 	}
@@ -213,6 +215,7 @@ public class GarageTests {
 		pd.coin = 3000;
 		Play.Do("tap MainCarListObject OnBuyClick", "wait 1", "tap PopupCarInfo ClickBuy", "wait 1", "tap PopupCarShop ClickBuy1");
 		Assert.Equal(0, pd.coin);
+		Assert.Equal("0", mm.coinRemainLabel.text);
 		Assert.Contains(3, pd.hasCar);
 		Assert.Equal(gm.GetTextKey("infinite_char"), mm.carListObject.remainLabel.text);
 		Play.Do("tap MainManager ToggleGarageCity", "tap MainCityPage ClickModeHunt2", "tap MainCityPage OnBuyClick");

@@ -1,5 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -12,6 +16,41 @@ public static class Play {
 
 	static Play() {
 		if (Environment.GetEnvironmentVariable("WWW_SERVER") == null) Environment.SetEnvironmentVariable("WWW_SERVER", Offline);
+	}
+
+	static readonly Uri server = new Uri(Environment.GetEnvironmentVariable("TEST_SERVER") ?? "http://127.0.0.1:8090");
+	static Process own;
+
+	// The web services' stand-in at TEST_SERVER (default http://127.0.0.1:8090, where .ci/run starts it; if nothing
+	// answers there, stubs/Server is started here). WWW_SERVER points at it until the returned value is disposed, so
+	// the other tests take the game's offline path.
+	public static IDisposable Server() {
+		if (own == null && !Answers()) {
+			string repo = Path.GetDirectoryName(Dir());
+			own = Process.Start(new ProcessStartInfo("dotnet", "run --project " + repo + "/stubs/Server -- " + server.Port) { RedirectStandardOutput = true });
+			own.BeginOutputReadLine();
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => own.Kill(true);
+			for (int i = 0; i < 600 && !Answers(); i++) Thread.Sleep(200);
+		}
+		Restore back = new Restore { before = Environment.GetEnvironmentVariable("WWW_SERVER") };
+		Environment.SetEnvironmentVariable("WWW_SERVER", server.ToString());
+		return back;
+	}
+
+	sealed class Restore : IDisposable {
+		public string before;
+		public void Dispose() => Environment.SetEnvironmentVariable("WWW_SERVER", before);
+	}
+
+	static string Dir([CallerFilePath] string file = "") => Path.GetDirectoryName(file);
+
+	static bool Answers() {
+		try {
+			using TcpClient c = new TcpClient(server.Host, server.Port);
+			return true;
+		} catch (SocketException) {
+			return false;
+		}
 	}
 
 	public static string prefsPath;

@@ -186,8 +186,8 @@ public class SaveTests {
 
 	[Fact]
 	public void BackKeyOnTheResultAsksToQuitAndBannersFollowThePopups() {
+		using var server = Play.Server();
 		Play.ToMain();
-		gm.isSuccessGetServerTime = true;
 		Run("Daily");
 		DriveManager.Instance.CarObj.currentFuel = 0.1f;
 		Play.Do("wait 3.5");

@@ -1,45 +1,15 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The jobs that need the web services, against the server stand-in at TEST_SERVER (default http://127.0.0.1:8090,
-// where .ci/run starts it; if nothing answers there, the tests start stubs/Server themselves). WWW_SERVER is set
-// for each test here only and restored afterwards, so the other tests take the game's offline path.
+// The jobs that need the web services, against the server stand-in (Play.Server), for each test here only.
 public class ServerTests : IDisposable {
-	static readonly Uri server = new Uri(Environment.GetEnvironmentVariable("TEST_SERVER") ?? "http://127.0.0.1:8090");
-	static Process own;
-	readonly string before = Environment.GetEnvironmentVariable("WWW_SERVER");
+	readonly IDisposable server = Play.Server();
 	static GameManager gm => GameManager.Instance;
 
-	public ServerTests() {
-		if (own == null && !Answers()) {
-			string repo = Path.GetDirectoryName(Dir());
-			own = Process.Start(new ProcessStartInfo("dotnet", "run --project " + repo + "/stubs/Server -- " + server.Port) { RedirectStandardOutput = true });
-			own.BeginOutputReadLine();
-			AppDomain.CurrentDomain.ProcessExit += (s, e) => own.Kill(true);
-			for (int i = 0; i < 600 && !Answers(); i++) Thread.Sleep(200);
-		}
-		Environment.SetEnvironmentVariable("WWW_SERVER", server.ToString());
-	}
-
-	public void Dispose() => Environment.SetEnvironmentVariable("WWW_SERVER", before);
-
-	static string Dir([CallerFilePath] string file = "") => Path.GetDirectoryName(file);
-
-	static bool Answers() {
-		try {
-			using TcpClient c = new TcpClient(server.Host, server.Port);
-			return true;
-		} catch (SocketException) {
-			return false;
-		}
-	}
+	public void Dispose() => server.Dispose();
 
 	static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
@@ -108,6 +78,7 @@ public class ServerTests : IDisposable {
 		Assert.Contains("nameLabel: Zombie Road", s);
 		Assert.Contains("nameLabel: Moon Miner", s);
 		Assert.Contains("nameLabel: Sky Hopper", s);
+		Assert.All(UnityEngine.Object.FindObjectsOfType<PromotionListItem>(), i => Assert.NotNull(i.iconTexture.mainTexture));
 		TextWriter console = Console.Out;
 		StringWriter log = new StringWriter();
 		Console.SetOut(log);

@@ -60,6 +60,7 @@ public class StartTests {
 		Play.Do("tap PopupMessage OnBtnYes", "wait 1");
 		Assert.Equal((int)JobType.SHOOTER, GameManager.Instance.playerData.type);
 		Assert.DoesNotContain("[popup", Play.Screen());
+		Assert.Contains("playerType: Shooter", Play.Screen());
 		Play.Do("tap MainManager OnViewJob", "wait 1");
 		string screen = Play.Screen();
 		Assert.Contains("viewSelected2: ✔", screen);

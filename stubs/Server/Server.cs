@@ -22,6 +22,8 @@ static class Server {
 		new App { name = "Pocket Chef", key = "pocketchef02", icon = "pocketchef.png", desc = "Cook fast, serve faster.", url = "http://apps.example.com/pocketchef", reward = 250 },
 		new App { name = "Sky Hopper", key = "skyhopper03", icon = "skyhopper.png", desc = "Hop from cloud to cloud.", url = "http://apps.example.com/skyhopper", reward = 150 },
 	};
+	// Missing art: every icon the list names is this blank 1x1 PNG (as Resources/Graphic/title_icon.png is).
+	static readonly byte[] blankIcon = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNoUFAAAAHkAMHqWxkXAAAAAElFTkSuQmCC");
 	static readonly Dictionary<string, List<App>> unrewarded = new Dictionary<string, List<App>>();
 
 	static void Main(string[] args) {
@@ -36,11 +38,13 @@ static class Server {
 			Console.WriteLine(req.HttpMethod + " " + req.RawUrl);
 			int status = 200;
 			string body;
+			byte[] icon = null;
 			string path = req.Url.AbsolutePath.ToLowerInvariant();
 			if (req.QueryString["zone"] != null) {
 				body = Time(req.QueryString["zone"]);
 			} else if (path.StartsWith("/icon/")) {
-				status = 404;
+				icon = apps.Any(a => path == "/icon/" + a.icon) ? blankIcon : null;
+				status = icon == null ? 404 : 200;
 				body = "not found";
 			} else {
 				NameValueCollection form = HttpUtility.ParseQueryString(new StreamReader(req.InputStream, Encoding.UTF8).ReadToEnd());
@@ -50,9 +54,9 @@ static class Server {
 					body = "not found";
 				}
 			}
-			byte[] bytes = Encoding.UTF8.GetBytes(body);
+			byte[] bytes = icon ?? Encoding.UTF8.GetBytes(body);
 			ctx.Response.StatusCode = status;
-			ctx.Response.ContentType = body.StartsWith("{") ? "application/json" : "text/plain";
+			ctx.Response.ContentType = icon != null ? "image/png" : body.StartsWith("{") ? "application/json" : "text/plain";
 			try {
 				ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 				ctx.Response.Close();

@@ -703,6 +703,9 @@ public class GPGSManager : MonoBehaviour {
             if(!isLoaded) {
                 Protocol.Instance.LoadLocalPlayerData();
             }
+        } else {
+            // The snapshot could not be loaded: the local data is used.
+            Protocol.Instance.LoadLocalPlayerData();
         }
         GameManager.DebugLog("Complete LoadPlayerData GameManager.Instance.loadingProgress= "+GameManager.Instance.loadingProgress);
         // Moves on to achievements only once and only from the player-data step, so a later load

@@ -195,6 +195,10 @@ public class PromotionProtocol : MonoBehaviour
         {
             int reward = int.Parse(strs[1]);
 
+            // Before the player data has loaded (the check at start), the reward stays on the server for the next check.
+            if (GameManager.Instance.playerData == null)
+                yield break;
+
             if (reward > 0)
                 CheckReward(true);
 

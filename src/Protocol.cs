@@ -90,7 +90,7 @@ public class Protocol
     {
         get
         {
-            return "http://game-server.example:18081/";
+            return "https://game-server.example:18081/";
         }
     }
 
@@ -230,6 +230,12 @@ public class Protocol
                 Debug.Log("GetServerTime    " + www.text);
 
                 TimeZoneProtocol time = JsonReader.Deserialize<TimeZoneProtocol>(www.text);
+
+                if (time.status != "OK")
+                {
+                    GameManager.Instance.SetCurrentTime(System.DateTime.UtcNow.ToString());
+                    yield break;
+                }
 
                 GameManager.Instance.isSuccessGetServerTime = true;
                 GameManager.Instance.SetCurrentTime(time.timestamp - time.gmtOffset);
@@ -460,15 +466,16 @@ public class Protocol
 
         System.Text.UTF8Encoding UTF8 = new System.Text.UTF8Encoding();
         
-        TripleDESCryptoServiceProvider TDESAlgorithm = new TripleDESCryptoServiceProvider();
+        using TripleDESCryptoServiceProvider TDESAlgorithm = new TripleDESCryptoServiceProvider();
         TDESAlgorithm.Mode = CipherMode.ECB;
         TDESAlgorithm.Padding = PaddingMode.PKCS7;
         
         byte[] DataToEncrypt = UTF8.GetBytes(textToEncrypt);
         
-        MemoryStream ms = new MemoryStream();
-        CryptoStream cs = new CryptoStream(ms,
-            TDESAlgorithm.CreateEncryptor(MyEncryptionKey, KeyArrayBytes),
+        using ICryptoTransform encryptor = TDESAlgorithm.CreateEncryptor(MyEncryptionKey, KeyArrayBytes);
+        using MemoryStream ms = new MemoryStream();
+        using CryptoStream cs = new CryptoStream(ms,
+            encryptor,
             CryptoStreamMode.Write);
 
         cs.Write(DataToEncrypt, 0, DataToEncrypt.Length);
@@ -484,15 +491,16 @@ public class Protocol
         byte[] MyEncryptionKey = Encoding.UTF8.GetBytes(encryptionKey);
         byte[] KeyArrayBytes = MyEncryptionKey;
         
-        TripleDESCryptoServiceProvider TDESAlgorithm = new TripleDESCryptoServiceProvider();
+        using TripleDESCryptoServiceProvider TDESAlgorithm = new TripleDESCryptoServiceProvider();
         TDESAlgorithm.Mode = CipherMode.ECB;
         TDESAlgorithm.Padding = PaddingMode.PKCS7;
         
         byte[] DataToDecrypt = Convert.FromBase64String(input);
         
-        MemoryStream ms = new MemoryStream();
-        CryptoStream cs = new CryptoStream(ms,
-            TDESAlgorithm.CreateDecryptor(MyEncryptionKey, KeyArrayBytes),
+        using ICryptoTransform decryptor = TDESAlgorithm.CreateDecryptor(MyEncryptionKey, KeyArrayBytes);
+        using MemoryStream ms = new MemoryStream();
+        using CryptoStream cs = new CryptoStream(ms,
+            decryptor,
             CryptoStreamMode.Write);
         
         cs.Write(DataToDecrypt, 0, DataToDecrypt.Length);

@@ -160,6 +160,7 @@ public class DriveTests {
 		Assert.Equal(car.maxBooster / 6f, car.currentBooster, 2);
 		Play.Do("wait 1.2");
 		Assert.False(car.isFlash);
+		ClearRoad();
 		car.SetBooster(1f);
 		Play.Do("tap CarControllUI OnBoosterClick");
 		Assert.True(car.isBoosting);

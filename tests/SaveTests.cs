@@ -142,6 +142,21 @@ public class SaveTests {
 	}
 
 	[Fact]
+	public void ASnapshotThatFailsToLoadLeavesTheLocalData() {
+		Play.ToMain();
+		gm.ChargeCoin(100);
+		Play.Do("quit");
+		GooglePlaySavedGamesManager.snapshots.Clear();
+		Cloud(Data(1234, Me), 1);
+		Play.Restart();
+		for (int i = 0; i < 100 && GooglePlaySavedGamesManager.instance.AvailableGameSaves.Count == 0; i++) Play.Do("wait 0.03");
+		GooglePlaySavedGamesManager.snapshots.Clear();
+		Play.Do("wait 10");
+		Loaded();
+		Assert.Equal(600, gm.playerData.coin);
+	}
+
+	[Fact]
 	public void PauseSchedulesRemindersResumeCancelsThemAndNoneWhenTheyAreOff() {
 		Play.ToMain();
 		Play.Do("pause");

@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +34,34 @@ public class ServerTests : IDisposable {
 		Assert.Equal(t + 5, gm.GetCurrentTime());
 		Play.Do("resume", "wait 0.1");
 		Assert.True(gm.isSuccessGetServerTime);
+		Assert.InRange(gm.GetCurrentTime() - Now, -1, 1);
+	}
+
+	// The time service refuses (a bad key or the rate limit): the game keeps the device clock and no server time.
+	[Fact]
+	public void AFailedTimeAnswerLeavesTheDevicesClock() {
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+		free.Stop();
+		using HttpListener refusing = new HttpListener();
+		refusing.Prefixes.Add(url);
+		refusing.Start();
+		new Thread(() => {
+			byte[] answer = Encoding.UTF8.GetBytes("{\"status\":\"FAILED\",\"message\":\"Invalid API key.\"}");
+			while (refusing.IsListening) {
+				try {
+					HttpListenerContext ctx = refusing.GetContext();
+					ctx.Response.OutputStream.Write(answer, 0, answer.Length);
+					ctx.Response.Close();
+				} catch (HttpListenerException) {
+				}
+			}
+		}) { IsBackground = true }.Start();
+		Environment.SetEnvironmentVariable("WWW_SERVER", url);
+		Play.NewPlayer();
+		Play.Do("wait 0.1");
+		Assert.False(gm.isSuccessGetServerTime);
 		Assert.InRange(gm.GetCurrentTime() - Now, -1, 1);
 	}
 
@@ -93,6 +125,13 @@ public class ServerTests : IDisposable {
 		Assert.Equal(coin + 100, gm.playerData.coin);
 		Play.Do("resume", "wait 1");
 		Assert.Equal(coin + 100, gm.playerData.coin);
+		// Started again before coming back, the reward waits for the player data and comes on resume.
+		Play.Do("tap apps/2 ClickItem", "wait 0.1", "quit");
+		Play.Restart();
+		Play.Do("wait 10");
+		coin = gm.playerData.coin;
+		Play.Do("resume", "wait 1");
+		Assert.Equal(coin + 200, gm.playerData.coin);
 	}
 
 	[Fact]

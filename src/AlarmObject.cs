@@ -24,6 +24,8 @@ public class AlarmObject : MonoBehaviour {
 	
 	void Tweening()
 	{
+		if (thisTweener != null)
+			thisTweener.Kill();
 		thisTweener = HOTween.To(transform, tweenTime, new TweenParms().Prop("localScale", transform.localScale == Vector3.one ? new Vector3(1, size, 1) : Vector3.one).Delay(transform.localScale == Vector3.one ? delay : 0).OnComplete(Tweening));
 	}
 }

@@ -220,6 +220,7 @@ public class Car : MonoBehaviour
 		maxSpeed=defaultMaxSpeed=data.maxSpeed;
 		boostingMaxSpeed=data.boosterMaxSpeed;
 		accel=data.accel;
+		constAccel=accel;
 		breaking=data.breaking;
 		duration=data.duration;
 		constHandling=data.handling;
@@ -706,10 +707,8 @@ public class Car : MonoBehaviour
 	}
 	public void SetHP(float percent)
 	{
-		// Exactly zero returns early and changes nothing. Only negative values go to the destroyed
-		// state.
-		if(percent == 0) return;
-		if(percent < 0){
+		// Zero or less goes to the destroyed state.
+		if(percent <= 0){
 			percent = 0;
 			// An empty "boom_effect" child is created at most once, as a marker.
 			if(transform.FindChild("boom_effect")==null){

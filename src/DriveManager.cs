@@ -332,6 +332,12 @@ public class DriveManager : MonoBehaviour{
 		// The road template from the last run is destroyed here and rebuilt by LoadLevelData.
 		Destroy (instantiateRoadObj);
 		instantiateRoadObj = null;
+		// So are the scenery copies and their managers.
+		for (int i=0; i<bgLeftManager.Count; i++) {
+			Destroy (bgLeftManager [i].transform.parent.parent.gameObject);
+		}
+		bgLeftManager.Clear ();
+		bgRightManager.Clear ();
 		currentCombo = 0;
 		maxCombo = 0;
 		zombieCount.Clear ();
@@ -773,6 +779,7 @@ public class DriveManager : MonoBehaviour{
 				objectList.AddRange (obstacleManager.CalculatePos (roadDistance, levelData));
 			}
 		}
+		stageCount++;
 	}
 	/// <summary>
 	/// Gets the object list.
@@ -950,7 +957,7 @@ public class DriveManager : MonoBehaviour{
 				objectList.Remove(removeObjList[i]);
 			}
 			roadObjList.RemoveAt (0);
-			obj.transform.localPosition = new Vector3 (0f, 0f, roadLength * roadSize);
+			obj.transform.localPosition = new Vector3 (0f, 0f, roadLength * roadSize + roadSize / 2f);
 			roadObjList.Add (obj);
 			obj.SetRoad(currentBgIndex+1);
 			obj.SetLight();

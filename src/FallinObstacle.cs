@@ -69,6 +69,7 @@ public class FallinObstacle : MonoBehaviour {
         fallinObj.sprite.color = new Color(targetColor.r, targetColor.g, targetColor.b, 0);
 
         isStart = true;
+        isFalled = false;
 
         crackObj.gameObject.SetActive(false);
         fallinObj.gameObject.SetActive(false);

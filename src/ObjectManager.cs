@@ -150,9 +150,8 @@ public class ObjectManager : MonoBehaviour {
         enableFallinList.Clear();
 
         if(Objects != null && Objects.Length>0){
-            // The road pool is destroyed only when some road object is active; when none is, the
-            // disabled objects are dropped from the list without being destroyed.
-            if(enableObjList.Count>0){
+            // The whole road pool, active and disabled, is destroyed before it is built again.
+            if(enableObjList.Count>0 || disableObjList.Count>0){
                 for (int i = 0; i < enableObjList.Count; i++) {
                     GameObject.Destroy(enableObjList[i]);
                 }
@@ -285,7 +284,7 @@ public class ObjectManager : MonoBehaviour {
             enableObjList.RemoveAt(removeIdx[i]);
         }
         //static objects
-        for (int i = 0; i < enableStaticObjList.Count; i++) {
+        for (int i = enableStaticObjList.Count - 1; i >= 0; i--) {
 			if(enableStaticObjList[i].transform.localPosition.z < carPos){
 				GameObject removeObj = enableStaticObjList[i];
 				removeObj.SetActive(false);

@@ -73,13 +73,13 @@ public class PopupResult : Popup
         targetMaxRecordDistance = GameManager.Instance.GetPlayerRecord(GameManager.Instance.currentMode, GameManager.Instance.currentCity, RankingType.DISTANCE);
 
         // Best is at least the current run, so the fill target is at most 1. A best of 0 with a
-        // run of 0 gives 0/0 = NaN.
+        // run of 0 gives a target of 0.
         if (targetMaxRecordDistance < currentRecord)
         {
             targetMaxRecordDistance = currentRecord;
         }
 
-        targetPercentDistance = (float) currentRecord / (float) targetMaxRecordDistance;
+        targetPercentDistance = targetMaxRecordDistance > 0 ? (float) currentRecord / (float) targetMaxRecordDistance : 0f;
 
         distanceBar.fillAmount = 0f;
         distanceLabel.text = "0m /";

@@ -75,8 +75,8 @@ public class Zombie : Obstacle {
 		
 		moving();
 		
-		// off road => flip
-		if ( Mathf.Abs(this.transform.localPosition.x) > DriveManager.Instance.roadWidth ) {
+		// off road and moving outward (x falls by moveSpeed) => flip
+		if ( Mathf.Abs(this.transform.localPosition.x) > DriveManager.Instance.roadWidth && this.transform.localPosition.x * moveSpeed < 0 ) {
 			flip();
 		}
 	}

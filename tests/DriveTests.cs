@@ -261,6 +261,8 @@ public class DriveTests {
 		Assert.Equal(0f, z);
 		Assert.False(dm.isDriving);
 		Play.Do("wait 4");
+		Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("bg_1(Clone)"));
+		Assert.Equal(2, dm.bgLeftManager.Count);
 		Assert.True(dm.isDriving);
 		Play.Do("tap CarControllUI OnPauseClick", "tap PopupPause onGarrage", "wait 3");
 		Assert.Equal(CustomLevel.MAIN, gm.currentLevel);
@@ -374,6 +376,27 @@ public class DriveTests {
 		Assert.Equal(0.48f * 0.6f, car.GetCurrentHP(), 3);
 	}
 
+	// The car's own figures: its acceleration comes back after an obstacle's stall, and damage to exactly zero breaks it.
+	[Fact]
+	public void TheCarsOwnAccelComesBackAfterAStallAndDamageToZeroBreaksIt() {
+		Play.ToMain();
+		gm.playerData.hasCar.Add(3);
+		gm.UpdateCarList();
+		gm.currentCar = gm.carList[3];
+		Play.Run("Hunt1");
+		Play.Do("wait 7");
+		Assert.True(dm.isDriving);
+		Ahead<Obstacle>("obstacle_crash_car1", 200f).CarHit(car);
+		Assert.Equal(0f, car.accel);
+		Play.Do("wait 1.1");
+		Assert.Equal(gm.carList[3].accel, car.accel);
+		car.SetHP(0.05f);
+		Ahead<Obstacle>("obstacle_corn", 200f).CarHit(car);
+		Assert.Equal(0f, dm.controllUI.hpBar.fillAmount);
+		Assert.Equal(CarWindowState.BROKEN, car.windowState);
+		Assert.NotNull(car.transform.FindChild("boom_effect"));
+	}
+
 	[Fact]
 	public void GaugeGatesFlashAndBoostAndFillsFromZombies() {
 		ToDrive();
@@ -407,6 +430,8 @@ public class DriveTests {
 		RoadObject[] roads = dm.roadsParent.GetComponentsInChildren<RoadObject>();
 		Assert.Equal(dm.sightRange, roads.Length);
 		Assert.All(roads, r => Assert.InRange(r.transform.localPosition.z, z - dm.roadSize, z + dm.roadSize * dm.sightRange));
+		float[] at = roads.Select(r => r.transform.localPosition.z).OrderBy(v => v).ToArray();
+		Assert.All(at.Skip(1).Zip(at), p => Assert.Equal(dm.roadSize, p.First - p.Second, 3));
 		foreach (ObjectManager m in new ObjectManager[] { dm.obstacleManager, dm.zombieManager }) {
 			Assert.All(m.enableList.Values.SelectMany(l => l), o => Assert.True(o.isCarHit || o.transform.localPosition.z >= z - 1f));
 		}

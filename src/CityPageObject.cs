@@ -245,6 +245,7 @@ public class CityPageObject : MonoBehaviour {
   /// Restarts the blink sequence from the first step.
   /// </summary>
   public void EngineStart() {
+    CancelInvoke("EngineStartEffect");
     engineStartEffectCount = 0;    
     EngineStartEffect();
   }

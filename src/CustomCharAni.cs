@@ -36,7 +36,11 @@ public class CustomCharAni : MonoBehaviour {
 	
 	public void reset() {
 		cnt = 0;
+		CancelInvoke("FallingChar");
 		foreach(Transform t in objs) {
+			// A rise still under way is finished first, so every shown character is a full
+			// fallingGap up.
+			GameManager.Instance.RemoveTweenObject(t);
 			Vector3 pos = t.localPosition;
 			
 			// Only characters already shown were raised by a tween, so only they are moved back

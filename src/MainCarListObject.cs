@@ -199,19 +199,19 @@ public class MainCarListObject : MonoBehaviour {
 
 			GameManager.DebugLog("carlist SetList tempIndex = " + tempIndex + "//" + GameManager.Instance.currentCar.carId + "||" + prevIndex);
 
-			// Only scrolls forward. OnBtnRight is pressed tempIndex times, 0.02 s apart, starting
-			// from index 0.
+			// Only scrolls forward. OnBtnRight is pressed 0.02 s apart, once for each step from the
+			// centred index to tempIndex.
 			if (GetIndex(currentCarSelectNum) < tempIndex) {
 				int i = tempIndex;
 				GameManager.DebugLog(i + "//" + GetTransform(i - 1));
 
-				StartCoroutine(MoveList(0, i - 1));
+				StartCoroutine(MoveList(GetIndex(currentCarSelectNum), i - 1));
 			}
 		}
   }
 
   /// <summary>
-  /// Recurses until current reaches move, so it calls OnBtnRight move+1 times in total.
+  /// Recurses until current reaches move, so it calls OnBtnRight move-current+1 times in total.
   /// </summary>
   private IEnumerator MoveList(int current, int move) {
     yield return new WaitForSeconds(0.02f);

@@ -183,7 +183,7 @@ public class MainGaragePage : MonoBehaviour {
 
 	/// <summary>
 	/// Null data is still stored, so the upgrade handlers return early afterwards. A car with a
-	/// null upgradeCost is shown with the special icon and every stat at MAX.
+	/// null or empty upgradeCost is shown with the special icon and every stat at MAX.
 	/// </summary>
 	public void SetData(CarData data){
 		thisData = data;
@@ -192,7 +192,7 @@ public class MainGaragePage : MonoBehaviour {
 		nameLabel.text = data.carName;
 
 		if(data.own){
-			if(data.upgradeCost == null || data.upgradeCost.Count < 0){
+			if(data.upgradeCost == null || data.upgradeCost.Count == 0){
 				specialIcon.SetActive(true);
 				// Places the icon 10 units right of the name label's right edge, taking the
 				// label's position as its centre.
@@ -212,7 +212,7 @@ public class MainGaragePage : MonoBehaviour {
 				SetUpgradeData(upgradeBar4, statLevelLabel4,levelData[UpgradeCarType.SPEED.ToString()], data.maxSpeed, data.upgradeMaxSpeed, GameManager.Instance.settingMinSpeed, GameManager.Instance.settingMaxSpeed,btnUpgrade4,btnUpgradeDisable4,upgradeCostLabel4,UpgradeCarType.SPEED,upgradeBar4.gameObject);
 			}
 		}else{
-			if(data.upgradeCost == null || data.upgradeCost.Count < 0){
+			if(data.upgradeCost == null || data.upgradeCost.Count == 0){
 				specialIcon.SetActive(true);
 				specialIcon.transform.localPosition = new Vector3(nameLabel.transform.localPosition.x + (nameLabel.width/2f) + 10f,nameLabel.transform.localPosition.y,nameLabel.transform.localPosition.z);
 			}else{
@@ -293,6 +293,7 @@ public class MainGaragePage : MonoBehaviour {
 	int engineStartEffectCount = 0;
 
 	public void EngineStart(){
+		CancelInvoke("EngineStartEffect");
 		engineStartEffectCount = 0;
 		EngineStartEffect();
 	}

@@ -23,6 +23,7 @@ public class PopupLicense : Popup
 			picTexture.mainTexture = GameManager.Instance.playerPic;
 		
 		carTexture.mainTexture = null;
+		carTexture.transform.parent.gameObject.SetActive(true);
 		// A car id of 0 or one not in carList leaves no car image, and the picture frame is then
 		// hidden.
 		if(data.currentCar > 0 && GameManager.Instance.carList.ContainsKey(data.currentCar))

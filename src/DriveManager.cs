@@ -323,6 +323,9 @@ public class DriveManager : MonoBehaviour{
 		wayPointDistance = 0f;
 		myRecordDistance = GameManager.Instance.GetPlayerBestDistance (GameManager.Instance.currentCity);
 		objectList.Clear ();
+		// What the last run left on the road goes back to the pools.
+		obstacleManager.RemoveObjList (float.MaxValue);
+		zombieManager.RemoveObjList (float.MaxValue);
 		levelDataList.Clear ();
 		levelCount = 0;
 		stageCount = 1;

@@ -70,6 +70,7 @@ public class FallinObstacle : MonoBehaviour {
 
         isStart = true;
         isFalled = false;
+        fallinObj.isCarHit = false;
 
         crackObj.gameObject.SetActive(false);
         fallinObj.gameObject.SetActive(false);

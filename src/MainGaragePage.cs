@@ -212,6 +212,12 @@ public class MainGaragePage : MonoBehaviour {
 				SetUpgradeData(upgradeBar4, statLevelLabel4,levelData[UpgradeCarType.SPEED.ToString()], data.maxSpeed, data.upgradeMaxSpeed, GameManager.Instance.settingMinSpeed, GameManager.Instance.settingMaxSpeed,btnUpgrade4,btnUpgradeDisable4,upgradeCostLabel4,UpgradeCarType.SPEED,upgradeBar4.gameObject);
 			}
 		}else{
+			// Cars that are not owned never show active upgrade buttons; an upgradeable one then
+			// shows level 1.
+			SetUpgradeMax(upgradeBar1, statLevelLabel1,btnUpgrade1,btnUpgradeDisable1,upgradeBar1.gameObject);
+			SetUpgradeMax(upgradeBar2, statLevelLabel2,btnUpgrade2,btnUpgradeDisable2,upgradeBar2.gameObject);
+			SetUpgradeMax(upgradeBar3, statLevelLabel3,btnUpgrade3,btnUpgradeDisable3,upgradeBar3.gameObject);
+			SetUpgradeMax(upgradeBar4, statLevelLabel4,btnUpgrade4,btnUpgradeDisable4,upgradeBar4.gameObject);
 			if(data.upgradeCost == null || data.upgradeCost.Count == 0){
 				specialIcon.SetActive(true);
 				specialIcon.transform.localPosition = new Vector3(nameLabel.transform.localPosition.x + (nameLabel.width/2f) + 10f,nameLabel.transform.localPosition.y,nameLabel.transform.localPosition.z);
@@ -222,12 +228,6 @@ public class MainGaragePage : MonoBehaviour {
 				statLevelLabel3.text = "Lv.1";
 				statLevelLabel4.text = "Lv.1";
 			}
-			
-			// Cars that are not owned never show active upgrade buttons.
-			SetUpgradeMax(upgradeBar1, statLevelLabel1,btnUpgrade1,btnUpgradeDisable1,upgradeBar1.gameObject);
-			SetUpgradeMax(upgradeBar2, statLevelLabel2,btnUpgrade2,btnUpgradeDisable2,upgradeBar2.gameObject);
-			SetUpgradeMax(upgradeBar3, statLevelLabel3,btnUpgrade3,btnUpgradeDisable3,upgradeBar3.gameObject);
-			SetUpgradeMax(upgradeBar4, statLevelLabel4,btnUpgrade4,btnUpgradeDisable4,upgradeBar4.gameObject);
 		}
 
 		// Runs after the setup above, so bar visibility always ends up following ownership alone.

@@ -256,12 +256,15 @@ public class DriveTests {
 		Assert.False(dm.isPause);
 		Play.Do("pause", "resume");
 		Assert.Contains("[popup pause]", Play.Screen());
+		Zombie left = Ahead<Zombie>("zombie_fat", 60f);
+		float leftAt = left.transform.localPosition.z;
 		Play.Do("tap PopupPause onRetry");
 		Assert.Equal(48, gm.playerData.key);
 		Assert.Equal(0f, z);
 		Assert.False(dm.isDriving);
 		Play.Do("wait 4");
 		Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("bg_1(Clone)"));
+		Assert.False(left.gameObject.activeSelf && left.transform.localPosition.z == leftAt);
 		Assert.Equal(2, dm.bgLeftManager.Count);
 		Assert.True(dm.isDriving);
 		Play.Do("tap CarControllUI OnPauseClick", "tap PopupPause onGarrage", "wait 3");

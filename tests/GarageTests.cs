@@ -41,6 +41,7 @@ public class GarageTests {
 		Assert.Equal(3, pd.currentCar);
 		Assert.Contains("nameLabel: Pickup", Play.Screen());
 		Assert.Contains("btnBuyLabel: Buy", Play.Screen());
+		Assert.Equal("Lv.1", mm.garagePage.statLevelLabel1.text);
 		Play.Do("tap 3 OnClick");
 		Assert.Equal(5, pd.currentCar);
 		Play.Do("tap MainCarListObject OnBtnLeft", "tap MainCarListObject OnBtnLeft", "tap MainCarListObject OnBtnLeft");

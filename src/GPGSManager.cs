@@ -211,7 +211,7 @@ public class GPGSManager : MonoBehaviour {
         for(int i=0; i<mainLoadLeaderboardCityId.Count; i++)
         {
             string id = GameManager.Instance.cityRankingDatas[mainLoadLeaderboardCityId[i]].leaderboardId;
-            int beforeRank = GameManager.Instance.playerData.ranking.ContainsKey(id) ? GameManager.Instance.playerData.ranking[id] : 0;;
+            int beforeRank = GameManager.Instance.playerData.ranking.ContainsKey(id) ? GameManager.Instance.playerData.ranking[id] : 0;
             RankingChangeData rankingChangeData = new RankingChangeData();
             rankingChangeData.id = mainLoadLeaderboardCityId[i];
             rankingChangeData.preRank = beforeRank;
@@ -427,7 +427,7 @@ public class GPGSManager : MonoBehaviour {
             rankingData.rank = scores[i].rank;
             rankingData.id = scores[i].playerId;
             // Falls back to the player id when no player profile has been loaded for that score.
-            rankingData.name = SA_Singleton<GooglePlayManager>.instance.players.ContainsKey(scores[i].playerId) ? SA_Singleton<GooglePlayManager>.instance.players[scores[i].playerId].name : scores[i].playerId;;
+            rankingData.name = SA_Singleton<GooglePlayManager>.instance.players.ContainsKey(scores[i].playerId) ? SA_Singleton<GooglePlayManager>.instance.players[scores[i].playerId].name : scores[i].playerId;
             // Padded to five digits: a score of 0 loses its leading zeros in the long ("0"+"00"+"01" is 1).
             string scoreStr = scores[i].score.ToString("00000");
             rankingData.type = int.Parse(scoreStr.Substring(scoreStr.Length-2,2));

@@ -133,7 +133,7 @@ public class GameManager : MonoBehaviour {
 		// otherwise, then scaled per axis. A 1920x1080 screen puts the banner at (67, 150); a
 		// 2048x1536 screen puts it at (380, 500).
 		float ratio = 1280f / 720f;
-		float screenRatio = (float)Screen.width / (float)Screen.height;
+		float screenRatio = (float)Screen.width / Screen.height;
 		if(screenRatio >= ratio){
 			float defaultWidth = 1280f;
 			float defaultHeight = 720f;
@@ -439,7 +439,7 @@ public class GameManager : MonoBehaviour {
 	public int GetPlayerBestDistance(int city){
 		foreach(KeyValuePair<int, CityRankingData> key in cityRankingDatas){
 			if(key.Value.cityId == city && key.Value.type == 0 && key.Value.mode == (int)currentMode){
-				return _playerData.record.ContainsKey(key.Key.ToString())? _playerData.record[key.Key.ToString()] : (int)0;
+				return _playerData.record.ContainsKey(key.Key.ToString())? _playerData.record[key.Key.ToString()] : 0;
 			}
 		}
 		return 0;
@@ -538,7 +538,7 @@ public class GameManager : MonoBehaviour {
 
 		// The step is mapped linearly onto sensiMin..sensiMax: the default step 5 gives 2 + 4 * 5
 		// / 10 = 4.
-		return sensiMin + (sensiMax - sensiMin) * ((float)tiltingSensi / (float)sensiStepMax);
+		return sensiMin + (sensiMax - sensiMin) * ((float)tiltingSensi / sensiStepMax);
 	}
 
 	public int GetTiltingSensitive(){
@@ -620,8 +620,7 @@ public class GameManager : MonoBehaviour {
 	// 하기전에 랭킹 데이터를 먼저 갱신 해야함, 없으면 최초
 	public bool UpdatePlayerRecord(RankingType type, int record){
 		bool isUpdated = false;
-		int rankingId = 0;
-		rankingId = GetCityRankingId(currentMode,currentCity,type);
+		int rankingId = GetCityRankingId(currentMode,currentCity,type);
 		if(_playerData.record.ContainsKey(rankingId.ToString())){
 			if(record > _playerData.record[rankingId.ToString()]){
 				isUpdated = true;
@@ -838,7 +837,7 @@ public class GameManager : MonoBehaviour {
 		_playerData.hasCar = carList;
 
 		foreach(int i in _playerData.hasCar){
-			CarData data = new CarData();
+			CarData data;
 			if(this.carList.ContainsKey(i)){
 				data = this.carList[i];
 			}else{
@@ -1492,8 +1491,8 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		// Minutes and seconds: 125 gives "02:05".
-		int num1 = (int)(time / 60);
-		int num2 = (int)(time % 60);
+		int num1 = time / 60;
+		int num2 = time % 60;
 		str = string.Format("{0:00}",num1) + ":" + string.Format("{0:00}",num2);
 		return str;
 	}
@@ -1505,8 +1504,8 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		// Hours and minutes, with the seconds dropped: 3725 gives "01:02".
-		int num1 = (int)(time / 3600);
-		int num2 = (int)((time%3600) / 60);
+		int num1 = time / 3600;
+		int num2 = (time%3600) / 60;
 		str = string.Format("{0:00}",num1) + ":" + string.Format("{0:00}",num2);
 		return str;
 	}
@@ -1517,9 +1516,9 @@ public class GameManager : MonoBehaviour {
 			return str;			
 		}
 		// 3725 gives "01:02:05".
-		int num1 = (int)(time / 3600);
-		int num2 = (int)((time%3600) / 60);
-		int num3 = (int)(time % 60);
+		int num1 = time / 3600;
+		int num2 = (time%3600) / 60;
+		int num3 = time % 60;
 		str = string.Format("{0:00}",num1) + ":" + string.Format("{0:00}",num2) + ":" + string.Format("{0:00}",num3);
 		return str;
 	}
@@ -1737,7 +1736,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	AudioSource GetBgmAudioSource(){
-		AudioSource source = new AudioSource();
+		AudioSource source;
 		Transform parent = null;
 		if(currentLevel == CustomLevel.DRIVE && DriveManager.Instance != null){
 			parent = DriveManager.Instance.mainCam.transform;
@@ -1763,7 +1762,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	AudioSource GetEffectAudioSource(){
-		AudioSource source = new AudioSource();
+		AudioSource source;
 		Transform parent = null;
 		if(currentLevel == CustomLevel.DRIVE && DriveManager.Instance != null){
 			parent = DriveManager.Instance.mainCam.transform;

@@ -16,7 +16,6 @@ public class PromotionProtocol : MonoBehaviour
     public Dictionary<string, Texture2D> iconTextureList = new Dictionary<string, Texture2D>();
 
     public static System.Action<List<PromotionListData>> ActionGetListComplete = (a) => { };
-    private static System.Action<List<PromotionListData>> ck;
 
     private static PromotionProtocol instance;
 

@@ -462,17 +462,14 @@ public class Protocol
     {
 
         byte[] MyEncryptionKey = Encoding.UTF8.GetBytes(encryptionKey);
-        byte[] KeyArrayBytes = MyEncryptionKey;
 
-        System.Text.UTF8Encoding UTF8 = new System.Text.UTF8Encoding();
-        
         using TripleDESCryptoServiceProvider TDESAlgorithm = new TripleDESCryptoServiceProvider();
         TDESAlgorithm.Mode = CipherMode.ECB;
         TDESAlgorithm.Padding = PaddingMode.PKCS7;
         
-        byte[] DataToEncrypt = UTF8.GetBytes(textToEncrypt);
+        byte[] DataToEncrypt = Encoding.UTF8.GetBytes(textToEncrypt);
         
-        using ICryptoTransform encryptor = TDESAlgorithm.CreateEncryptor(MyEncryptionKey, KeyArrayBytes);
+        using ICryptoTransform encryptor = TDESAlgorithm.CreateEncryptor(MyEncryptionKey, MyEncryptionKey);
         using MemoryStream ms = new MemoryStream();
         using CryptoStream cs = new CryptoStream(ms,
             encryptor,
@@ -489,7 +486,6 @@ public class Protocol
         input = WWW.UnEscapeURL(input, System.Text.Encoding.UTF8);
         
         byte[] MyEncryptionKey = Encoding.UTF8.GetBytes(encryptionKey);
-        byte[] KeyArrayBytes = MyEncryptionKey;
         
         using TripleDESCryptoServiceProvider TDESAlgorithm = new TripleDESCryptoServiceProvider();
         TDESAlgorithm.Mode = CipherMode.ECB;
@@ -497,7 +493,7 @@ public class Protocol
         
         byte[] DataToDecrypt = Convert.FromBase64String(input);
         
-        using ICryptoTransform decryptor = TDESAlgorithm.CreateDecryptor(MyEncryptionKey, KeyArrayBytes);
+        using ICryptoTransform decryptor = TDESAlgorithm.CreateDecryptor(MyEncryptionKey, MyEncryptionKey);
         using MemoryStream ms = new MemoryStream();
         using CryptoStream cs = new CryptoStream(ms,
             decryptor,
@@ -506,8 +502,7 @@ public class Protocol
         cs.Write(DataToDecrypt, 0, DataToDecrypt.Length);
         cs.FlushFinalBlock();
         
-        string resultString = Encoding.UTF8.GetString(ms.ToArray());
-        return resultString;
+        return Encoding.UTF8.GetString(ms.ToArray());
     }
     #endregion
 }

@@ -277,7 +277,6 @@ public class TitleManager : MonoBehaviour {
 
 	}
 
-	private static MessageConfirmCallback cf;
 	public void OnGuestLogin() {
 
 		UIManager.Instance.OpenMessage(GameManager.Instance.GetTextKey("guest_login_facebook"), PopupType.MESSAGE_CONFIRM, ()=> {

@@ -279,9 +279,8 @@ public class UIManager : MonoBehaviour {
             {
                 return;
             }
-            GameObject g = currentPopup;
-            tempPopup.Add(g);
-            g.SetActive(false);
+            tempPopup.Add(currentPopup);
+            currentPopup.SetActive(false);
         }
 		
 		GameObject popup = Resources.Load("Prefabs/Popup/message") as GameObject;
@@ -319,9 +318,8 @@ public class UIManager : MonoBehaviour {
 		// The usual push step: hide the visible popup, store it on the stack, then clear
 		// currentPopup before the new popup is created.
 		if(currentPopup != null) {
-            GameObject g = currentPopup;
-			tempPopup.Add(g);
-			g.SetActive(false);
+			tempPopup.Add(currentPopup);
+			currentPopup.SetActive(false);
             currentPopup = null;
 		}
 		
@@ -341,9 +339,8 @@ public class UIManager : MonoBehaviour {
 
         if (currentPopup != null)
         {
-            GameObject g = currentPopup;
-            tempPopup.Add(g);
-            g.SetActive(false);
+            tempPopup.Add(currentPopup);
+            currentPopup.SetActive(false);
             currentPopup = null;
         }
 
@@ -363,9 +360,8 @@ public class UIManager : MonoBehaviour {
 
         if (currentPopup != null)
         {
-            GameObject g = currentPopup;
-            tempPopup.Add(g);
-            g.SetActive(false);
+            tempPopup.Add(currentPopup);
+            currentPopup.SetActive(false);
             currentPopup = null;
         }
 
@@ -385,9 +381,8 @@ public class UIManager : MonoBehaviour {
 
         if (currentPopup != null)
         {
-            GameObject g = currentPopup;
-            tempPopup.Add(g);
-            g.SetActive(false);
+            tempPopup.Add(currentPopup);
+            currentPopup.SetActive(false);
             currentPopup = null;
         }
 
@@ -405,9 +400,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 		
 		if(currentPopup != null) {
-            GameObject g = currentPopup;
-			tempPopup.Add(g);
-			g.SetActive(false);
+			tempPopup.Add(currentPopup);
+			currentPopup.SetActive(false);
             currentPopup = null;
 		}
 		
@@ -427,9 +421,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 		
 		if(currentPopup != null) {
-			GameObject g = currentPopup;
-			tempPopup.Add(g);
-			g.SetActive(false);
+			tempPopup.Add(currentPopup);
+			currentPopup.SetActive(false);
             currentPopup = null;
 		}
 		
@@ -449,9 +442,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 		
 		if(currentPopup != null) {
-            GameObject g = currentPopup;
-			tempPopup.Add(g);
-			g.SetActive(false);
+			tempPopup.Add(currentPopup);
+			currentPopup.SetActive(false);
             currentPopup = null;
 		}
 		
@@ -471,9 +463,8 @@ public class UIManager : MonoBehaviour {
 		PageActive(false);
 		
 		if(currentPopup != null) {
-            GameObject g = currentPopup;
-			tempPopup.Add(g);
-			g.SetActive(false);
+			tempPopup.Add(currentPopup);
+			currentPopup.SetActive(false);
             currentPopup = null;
 		}
 		
@@ -495,9 +486,8 @@ public class UIManager : MonoBehaviour {
 
         if (currentPopup != null)
         {
-            GameObject g = currentPopup;
-            tempPopup.Add(g);
-            g.SetActive(false);
+            tempPopup.Add(currentPopup);
+            currentPopup.SetActive(false);
             currentPopup = null;
         }
 
@@ -799,9 +789,7 @@ public class UIManager : MonoBehaviour {
             if (has) return;
         }
 
-		GameObject obj;
-		
-		obj = Instantiate(tutoArrowObject) as GameObject;
+		GameObject obj = Instantiate(tutoArrowObject) as GameObject;
 		obj.transform.parent = transform;
 		obj.transform.localScale = Vector3.one;
 		obj.transform.localPosition = Vector3.zero;

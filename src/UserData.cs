@@ -60,15 +60,11 @@ public class UserData {
 		coin = 500L;
 
         // New players start owning car id 2 only.
-        List<int>				list = new List<int>();
-        list.Add(2);
-        hasCar = list;
+        hasCar = new List<int>() { 2 };
 		hasCarFinish = new Dictionary<string, long>();
 
         // New players start owning city id 1 only.
-        list = new List<int>();
-        list.Add(1);
-        hasCity = list;
+        hasCity = new List<int>() { 1 };
 
 		carLevel = new Dictionary<string, Dictionary<string, int>>();
 		record = new Dictionary<string, int>();

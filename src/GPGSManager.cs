@@ -343,14 +343,14 @@ public class GPGSManager : MonoBehaviour {
             return;
         }
 
-        GPAchievement a = SA_Singleton<GooglePlayManager>.instance.GetAchievement(achievementId);
+        GPAchievement achievement = SA_Singleton<GooglePlayManager>.instance.GetAchievement(achievementId);
 
-        if(a != null) {
-            GameManager.DebugLog("achievement " + a.state + "//" +a.name);
+        if(achievement != null) {
+            GameManager.DebugLog("achievement " + achievement.state + "//" +achievement.name);
 
             // Already unlocked achievements are not sent again; an achievement missing from the
             // loaded list (null) is skipped.
-            if(a.state != GPAchievementState.STATE_UNLOCKED) {
+            if(achievement.state != GPAchievementState.STATE_UNLOCKED) {
                 SA_Singleton<GooglePlayManager>.instance.UnlockAchievementById(achievementId);
             }
         }
@@ -377,13 +377,13 @@ public class GPGSManager : MonoBehaviour {
             return;
         }
 
-        GPAchievement a = SA_Singleton<GooglePlayManager>.instance.GetAchievement(achievementId);
+        GPAchievement achievement = SA_Singleton<GooglePlayManager>.instance.GetAchievement(achievementId);
         
-        if(a != null) {
-            GameManager.DebugLog("achievement  " + a.state + "//" +a.name);
+        if(achievement != null) {
+            GameManager.DebugLog("achievement  " + achievement.state + "//" +achievement.name);
             
             // Increments stop once the achievement shows as unlocked.
-            if(a.state != GPAchievementState.STATE_UNLOCKED) {
+            if(achievement.state != GPAchievementState.STATE_UNLOCKED) {
                 SA_Singleton<GooglePlayManager>.instance.IncrementAchievementById(achievementId, increment);
             }
         }
@@ -487,9 +487,9 @@ public class GPGSManager : MonoBehaviour {
     }
 
     void ActionAvailableDeviceAccountsLoaded(List<string> accounts) {
-        string a = "Device contains following google accounts:\n";
+        string accountsText = "Device contains following google accounts:\n";
         foreach(string acc in SA_Singleton<GooglePlayManager>.instance.deviceGoogleAccountList) {
-            a += acc + "\n";
+            accountsText += acc + "\n";
         }
     }
 
@@ -637,7 +637,7 @@ public class GPGSManager : MonoBehaviour {
             try {
                 if(!string.IsNullOrEmpty(result.Snapshot.stringData)) {
                     GameManager.DebugLog("1");
-                    UserData temp = JsonFx.Json.JsonReader.Deserialize<UserData>(result.Snapshot.stringData);
+                    UserData cloud = JsonFx.Json.JsonReader.Deserialize<UserData>(result.Snapshot.stringData);
                     GameManager.DebugLog("2");
 
                     if (PlayerPrefs.HasKey("PlayerData"))
@@ -662,7 +662,7 @@ public class GPGSManager : MonoBehaviour {
                                         }
 
                                     },() =>{
-                                        GameManager.Instance.playerData = temp;
+                                        GameManager.Instance.playerData = cloud;
                                         GameManager.Instance.UpdatePlayerData();
                                         
                                         if(GameManager.Instance.loadingProgress == LoadingProgress.LOAD_PLAYERDATA) {
@@ -682,7 +682,7 @@ public class GPGSManager : MonoBehaviour {
                             GameManager.Instance.UpdatePlayerData();
                             GameManager.DebugLog("8");
                         } else {
-                            GameManager.Instance.playerData = temp;
+                            GameManager.Instance.playerData = cloud;
                             GameManager.Instance.UpdatePlayerData();
                             isLoaded = true;
                         }
@@ -690,7 +690,7 @@ public class GPGSManager : MonoBehaviour {
                     else
                     {
                         GameManager.DebugLog("9");
-                        GameManager.Instance.playerData = temp;
+                        GameManager.Instance.playerData = cloud;
                         GameManager.Instance.UpdatePlayerData();
                         isLoaded = true;
                     }
@@ -731,14 +731,14 @@ public class GPGSManager : MonoBehaviour {
         GP_Snapshot local = result.Snapshot;
         GP_Snapshot server = result.ConflictingSnapshot;
         
-        GP_Snapshot s = local;
+        GP_Snapshot chosen = local;
         if(local.meta.LastModifiedTimestamp < server.meta.LastModifiedTimestamp) {
-            s = server;
+            chosen = server;
         }
         
         try {
-            if(!string.IsNullOrEmpty(s.stringData)) {
-                GameManager.Instance.playerData = JsonFx.Json.JsonReader.Deserialize<UserData>(s.stringData);
+            if(!string.IsNullOrEmpty(chosen.stringData)) {
+                GameManager.Instance.playerData = JsonFx.Json.JsonReader.Deserialize<UserData>(chosen.stringData);
                 GameManager.Instance.UpdatePlayerData();
             }
         } catch(System.Exception e) {
@@ -750,7 +750,7 @@ public class GPGSManager : MonoBehaviour {
         }
         // Resolve is called even when parsing failed, so the conflict is always closed with the
         // newer snapshot.
-        result.Resolve(s);
+        result.Resolve(chosen);
         
     }
 

@@ -395,18 +395,18 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public void ChallengeUpdateGameResult(int zombieCount, int obstacleCount, int maxCombo){
 		DebugLog("ChallengeUpdateGameResult   " + zombieCount + "//" + obstacleCount + "//" + maxCombo);
-		foreach(KeyValuePair<int, ChallengeData> key in challengeDatas){
+		foreach(KeyValuePair<int, ChallengeData> pair in challengeDatas){
 
-			switch((ChallengeType)key.Value.type){
+			switch((ChallengeType)pair.Value.type){
 			case ChallengeType.ZOMBIE:
-				GPGSManager.Instance.IncrementAchievement(key.Value.challengeId,zombieCount);
+				GPGSManager.Instance.IncrementAchievement(pair.Value.challengeId,zombieCount);
 				break;
 			case ChallengeType.OBSTACLE:
-				GPGSManager.Instance.IncrementAchievement(key.Value.challengeId,obstacleCount);
+				GPGSManager.Instance.IncrementAchievement(pair.Value.challengeId,obstacleCount);
 				break;
 			case ChallengeType.COMBO:
-				if(key.Value.amount <= maxCombo){
-					GPGSManager.Instance.ReportAchievement(key.Value.challengeId);
+				if(pair.Value.amount <= maxCombo){
+					GPGSManager.Instance.ReportAchievement(pair.Value.challengeId);
 				}
 				break;
 			}
@@ -415,9 +415,9 @@ public class GameManager : MonoBehaviour {
 	
 	public void ChallengeUpdate(ChallengeType type){
 		DebugLog("ChallengeUpdate type = " + type);
-		foreach(KeyValuePair<int, ChallengeData> key in challengeDatas){
-			if(key.Value.type == (int)type){
-				GPGSManager.Instance.ReportAchievement(key.Value.challengeId);
+		foreach(KeyValuePair<int, ChallengeData> pair in challengeDatas){
+			if(pair.Value.type == (int)type){
+				GPGSManager.Instance.ReportAchievement(pair.Value.challengeId);
 			}
 		}
 	}
@@ -429,17 +429,17 @@ public class GameManager : MonoBehaviour {
 	public void ChallengeUpdate(ChallengeType type, int amount){
 
 		DebugLog("ChallengeUpdate type = " + type + "//amount = " + amount);
-		foreach(KeyValuePair<int, ChallengeData> key in challengeDatas){
-			if(key.Value.type == (int)type && key.Value.amount <= amount){
-				GPGSManager.Instance.ReportAchievement(key.Value.challengeId);
+		foreach(KeyValuePair<int, ChallengeData> pair in challengeDatas){
+			if(pair.Value.type == (int)type && pair.Value.amount <= amount){
+				GPGSManager.Instance.ReportAchievement(pair.Value.challengeId);
 			}
 		}
 	}
 
 	public int GetPlayerBestDistance(int city){
-		foreach(KeyValuePair<int, CityRankingData> key in cityRankingDatas){
-			if(key.Value.cityId == city && key.Value.type == 0 && key.Value.mode == (int)currentMode){
-				return _playerData.record.ContainsKey(key.Key.ToString())? _playerData.record[key.Key.ToString()] : 0;
+		foreach(KeyValuePair<int, CityRankingData> pair in cityRankingDatas){
+			if(pair.Value.cityId == city && pair.Value.type == 0 && pair.Value.mode == (int)currentMode){
+				return _playerData.record.ContainsKey(pair.Key.ToString())? _playerData.record[pair.Key.ToString()] : 0;
 			}
 		}
 		return 0;
@@ -587,9 +587,9 @@ public class GameManager : MonoBehaviour {
 
 	public int GetCityRankingId(GameMode mode,int cityId,RankingType type){
 
-		foreach(KeyValuePair<int,CityRankingData> key in cityRankingDatas){
-			if((int)mode == key.Value.mode && cityId == key.Value.cityId && (int)type == key.Value.type){
-				return key.Key;
+		foreach(KeyValuePair<int,CityRankingData> pair in cityRankingDatas){
+			if((int)mode == pair.Value.mode && cityId == pair.Value.cityId && (int)type == pair.Value.type){
+				return pair.Key;
 			}
 		}
 
@@ -597,9 +597,9 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public int GetPlayerRecord(GameMode mode,int cityId,RankingType type){
-		foreach(KeyValuePair<int,CityRankingData> key in cityRankingDatas){
-			if((int)mode == key.Value.mode && cityId == key.Value.cityId && (int)type == key.Value.type){
-				return _playerData.record.ContainsKey(key.Key.ToString())? _playerData.record[key.Key.ToString()] : 0;
+		foreach(KeyValuePair<int,CityRankingData> pair in cityRankingDatas){
+			if((int)mode == pair.Value.mode && cityId == pair.Value.cityId && (int)type == pair.Value.type){
+				return _playerData.record.ContainsKey(pair.Key.ToString())? _playerData.record[pair.Key.ToString()] : 0;
 			}
 		}
 		return 0;
@@ -607,10 +607,10 @@ public class GameManager : MonoBehaviour {
 
 	int GetTotalRecord(RankingType type){
 		int count = 0;
-		foreach(KeyValuePair<int,CityRankingData> key in cityRankingDatas){
-			if(key.Value.mode == 0 && type == (RankingType)key.Value.type && key.Value.cityId > 0){
-				if(_playerData.record.ContainsKey(key.Key.ToString())){
-					count += _playerData.record[key.Key.ToString()];
+		foreach(KeyValuePair<int,CityRankingData> pair in cityRankingDatas){
+			if(pair.Value.mode == 0 && type == (RankingType)pair.Value.type && pair.Value.cityId > 0){
+				if(_playerData.record.ContainsKey(pair.Key.ToString())){
+					count += _playerData.record[pair.Key.ToString()];
 				}
 			}
 		}
@@ -818,23 +818,23 @@ public class GameManager : MonoBehaviour {
 			this.carList.Add(c.carId,c);
 		}
 		
-		foreach(KeyValuePair<int, CarData> key in this.carList){
+		foreach(KeyValuePair<int, CarData> pair in this.carList){
 			// Stats at full upgrade are base + step * (max level - 1). For example, hp 100 with
 			// upgradeHp 5 at max level 10 gives 145.
-			key.Value.maxUpgradeHP = key.Value.hp + key.Value.upgradeHp * (carUpgradeMaxLevel - 1);
-			key.Value.maxUpgradeSpeed = key.Value.accel + key.Value.upgradeSpeed * (carUpgradeMaxLevel - 1);
-			key.Value.maxUpgradeBoostingTime = key.Value.boostingTime + key.Value.upgradeBoostingTime * (carUpgradeMaxLevel - 1);
-			key.Value.maxUpgradeMaxSpeed = key.Value.maxSpeed + key.Value.upgradeMaxSpeed * (carUpgradeMaxLevel - 1);
-			key.Value.maxUpgradeHandling = key.Value.handling + key.Value.upgradehandlingAngleLimit * (carUpgradeMaxLevel - 1);
+			pair.Value.maxUpgradeHP = pair.Value.hp + pair.Value.upgradeHp * (carUpgradeMaxLevel - 1);
+			pair.Value.maxUpgradeSpeed = pair.Value.accel + pair.Value.upgradeSpeed * (carUpgradeMaxLevel - 1);
+			pair.Value.maxUpgradeBoostingTime = pair.Value.boostingTime + pair.Value.upgradeBoostingTime * (carUpgradeMaxLevel - 1);
+			pair.Value.maxUpgradeMaxSpeed = pair.Value.maxSpeed + pair.Value.upgradeMaxSpeed * (carUpgradeMaxLevel - 1);
+			pair.Value.maxUpgradeHandling = pair.Value.handling + pair.Value.upgradehandlingAngleLimit * (carUpgradeMaxLevel - 1);
 		}
 
 		// Removes duplicate car ids and keeps the first occurrence of each.
-		List<int> carList = new List<int>();
+		List<int> ownedCarIds = new List<int>();
 		for(int i=0;i<_playerData.hasCar.Count;i++){
-			if(carList.Contains(_playerData.hasCar[i])) continue;
-			carList.Add(_playerData.hasCar[i]);
+			if(ownedCarIds.Contains(_playerData.hasCar[i])) continue;
+			ownedCarIds.Add(_playerData.hasCar[i]);
 		}
-		_playerData.hasCar = carList;
+		_playerData.hasCar = ownedCarIds;
 
 		foreach(int i in _playerData.hasCar){
 			CarData data;
@@ -1314,9 +1314,9 @@ public class GameManager : MonoBehaviour {
 	/// </summary>
 	public bool CheckAvailableBuyCar(){
 		bool forSaleFinish = true;
-		foreach(KeyValuePair<int,CarData> key in carList){
-			if(key.Value.sales == "Y"){
-				if(_playerData.hasCar.Contains(key.Value.carId)){
+		foreach(KeyValuePair<int,CarData> pair in carList){
+			if(pair.Value.sales == "Y"){
+				if(_playerData.hasCar.Contains(pair.Value.carId)){
 					continue;
 				}else{
 					forSaleFinish = false;
@@ -1326,10 +1326,10 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		if(forSaleFinish) return false;
-		foreach(KeyValuePair<int,CarData> key in carList){
-			if(key.Value.own){
+		foreach(KeyValuePair<int,CarData> pair in carList){
+			if(pair.Value.own){
 				continue;
-			}else if(key.Value.price <= _playerData.coin){
+			}else if(pair.Value.price <= _playerData.coin){
 				return true;
 			}
 		}
@@ -1340,10 +1340,10 @@ public class GameManager : MonoBehaviour {
 		if(_playerData.hasCity.Count >= cityList.Count){
 			return false;
 		}
-		foreach(KeyValuePair<int,CityData> key in cityList){
-			if(key.Value.own){
+		foreach(KeyValuePair<int,CityData> pair in cityList){
+			if(pair.Value.own){
 				continue;
-			}else if(key.Value.price <= _playerData.coin){
+			}else if(pair.Value.price <= _playerData.coin){
 				return true;
 			}
 		}
@@ -1477,10 +1477,10 @@ public class GameManager : MonoBehaviour {
 		}
 
 		// Minutes, seconds and hundredths: 75.25 gives "01:15:25".
-		int num1 = (int)(time / 60);
-		int num2 = (int)(time % 60);
-		int num3 = (int)((time % 1) * 100);
-		str = string.Format("{0:00}",num1) + ":" + string.Format("{0:00}",num2) + ":" + string.Format("{0:00}",num3);
+		int minutes = (int)(time / 60);
+		int seconds = (int)(time % 60);
+		int hundredths = (int)((time % 1) * 100);
+		str = string.Format("{0:00}",minutes) + ":" + string.Format("{0:00}",seconds) + ":" + string.Format("{0:00}",hundredths);
 		return str;
 	}
 	
@@ -1491,9 +1491,9 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		// Minutes and seconds: 125 gives "02:05".
-		int num1 = time / 60;
-		int num2 = time % 60;
-		str = string.Format("{0:00}",num1) + ":" + string.Format("{0:00}",num2);
+		int minutes = time / 60;
+		int seconds = time % 60;
+		str = string.Format("{0:00}",minutes) + ":" + string.Format("{0:00}",seconds);
 		return str;
 	}
 	
@@ -1504,9 +1504,9 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		// Hours and minutes, with the seconds dropped: 3725 gives "01:02".
-		int num1 = time / 3600;
-		int num2 = (time%3600) / 60;
-		str = string.Format("{0:00}",num1) + ":" + string.Format("{0:00}",num2);
+		int hours = time / 3600;
+		int minutes = (time%3600) / 60;
+		str = string.Format("{0:00}",hours) + ":" + string.Format("{0:00}",minutes);
 		return str;
 	}
 	
@@ -1516,10 +1516,10 @@ public class GameManager : MonoBehaviour {
 			return str;			
 		}
 		// 3725 gives "01:02:05".
-		int num1 = time / 3600;
-		int num2 = (time%3600) / 60;
-		int num3 = time % 60;
-		str = string.Format("{0:00}",num1) + ":" + string.Format("{0:00}",num2) + ":" + string.Format("{0:00}",num3);
+		int hours = time / 3600;
+		int minutes = (time%3600) / 60;
+		int seconds = time % 60;
+		str = string.Format("{0:00}",hours) + ":" + string.Format("{0:00}",minutes) + ":" + string.Format("{0:00}",seconds);
 		return str;
 	}
 

@@ -44,8 +44,8 @@ public class PromotionProtocol : MonoBehaviour
 
     void GetAndroid_ID()
     {
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
         AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
         promotionUserKey = secure.CallStatic<string>("getString", contentResolver, "android_id");
@@ -61,9 +61,9 @@ public class PromotionProtocol : MonoBehaviour
         StartCoroutine(LoadWebText("http://www.promo-server.example:9696/Client/GameStart.aspx", wform));
     }
 
-    IEnumerator LoadWebText(string TextureUrl, WWWForm wform)
+    IEnumerator LoadWebText(string url, WWWForm wform)
     {
-        WWW www = new WWW(TextureUrl, wform);
+        WWW www = new WWW(url, wform);
         yield return www;
 
         if (www.error != null)
@@ -82,9 +82,9 @@ public class PromotionProtocol : MonoBehaviour
         StartCoroutine(LoadGetList("http://www.promo-server.example:9696/Client/GetList.aspx", wform));
     }
 
-    IEnumerator LoadGetList(string TextureUrl, WWWForm wform)
+    IEnumerator LoadGetList(string url, WWWForm wform)
     {
-        WWW www = new WWW(TextureUrl, wform);
+        WWW www = new WWW(url, wform);
         yield return www;
 
         if (www.error != null)
@@ -170,11 +170,11 @@ public class PromotionProtocol : MonoBehaviour
         item.SetTexture(iconTextureList[url], url);
     }
 
-    IEnumerator LoadCheckReward(string TextureUrl, WWWForm wform, bool isClear)
+    IEnumerator LoadCheckReward(string url, WWWForm wform, bool isClear)
     {
         GameManager.DebugLog("LoadCheckReward   isClear = " + isClear);
 
-        WWW www = new WWW(TextureUrl, wform);
+        WWW www = new WWW(url, wform);
         yield return www;
 
         if (www.error != null)
@@ -251,9 +251,9 @@ public class PromotionProtocol : MonoBehaviour
         StartCoroutine(LoadClick("http://www.promo-server.example:9696/Client/Click.aspx", wform));
     }
 
-    IEnumerator LoadClick(string TextureUrl, WWWForm wform)
+    IEnumerator LoadClick(string url, WWWForm wform)
     {
-        WWW www = new WWW(TextureUrl, wform);
+        WWW www = new WWW(url, wform);
         yield return www;
 
         if (www.error != null)

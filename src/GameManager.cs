@@ -29,8 +29,8 @@ public class GameManager : MonoBehaviour {
 	public LoadingProgress loadingProgress{
 		set {
 			_loadingProgress = value;
-			// The bar gets the enum's numeric value divided by 5.
-			if(title != null) title.SetLoading((float)_loadingProgress / 5f);
+			// The bar gets the enum's numeric value divided by COMPLETED's.
+			if(title != null) title.SetLoading((float)_loadingProgress / (float)LoadingProgress.COMPLETED);
 			if(this._loadingProgress == LoadingProgress.COMPLETED && currentLevel == CustomLevel.MAIN && MainManager.Instance != null){
 				MainManager.Instance.init();
 			}
@@ -438,7 +438,7 @@ public class GameManager : MonoBehaviour {
 
 	public int GetPlayerBestDistance(int city){
 		foreach(KeyValuePair<int, CityRankingData> pair in cityRankingDatas){
-			if(pair.Value.cityId == city && pair.Value.type == 0 && pair.Value.mode == (int)currentMode){
+			if(pair.Value.cityId == city && pair.Value.type == (int)RankingType.DISTANCE && pair.Value.mode == (int)currentMode){
 				return _playerData.record.ContainsKey(pair.Key.ToString())? _playerData.record[pair.Key.ToString()] : 0;
 			}
 		}
@@ -608,7 +608,7 @@ public class GameManager : MonoBehaviour {
 	int GetTotalRecord(RankingType type){
 		int count = 0;
 		foreach(KeyValuePair<int,CityRankingData> pair in cityRankingDatas){
-			if(pair.Value.mode == 0 && type == (RankingType)pair.Value.type && pair.Value.cityId > 0){
+			if(pair.Value.mode == (int)GameMode.DAILY && type == (RankingType)pair.Value.type && pair.Value.cityId > 0){
 				if(_playerData.record.ContainsKey(pair.Key.ToString())){
 					count += _playerData.record[pair.Key.ToString()];
 				}

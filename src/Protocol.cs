@@ -178,7 +178,7 @@ public class Protocol
 
         string saveString = string.Empty;
 
-        if (!GameManager.Instance.isTestMode && GameManager.Instance.currentLevel != 0)
+        if (!GameManager.Instance.isTestMode && GameManager.Instance.currentLevel != CustomLevel.SPLASH)
         {
             if (GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED)
             {

@@ -10,10 +10,10 @@ public class AdBoardManager : MonoBehaviour {
 
 	void Awake () {
         List<int> removeIndex = new List<int>();
-        // Range with ints excludes the max value, so negoIndex is 0 to 4 with equal odds. Case 0
+        // Range with ints excludes the max value, so removePattern is 0 to 4 with equal odds. Case 0
         // keeps all boards.
-        int negoIndex = Random.Range(0, 5);
-        switch (negoIndex)
+        int removePattern = Random.Range(0, 5);
+        switch (removePattern)
         {
             case 0:
                 break;

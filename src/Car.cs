@@ -412,7 +412,6 @@ public class Car : MonoBehaviour
 	
 	// Use this for initialization
 	void Awake () {
-		float sensitive = PlayerPrefs.GetFloat("SettingTiltingsSensitive");
 		constAccel = accel;
 		maxSpeed = defaultMaxSpeed;
 		if( GameManager.Instance.cityList != null &&

@@ -274,8 +274,8 @@ public class DriveManager : MonoBehaviour{
 	private void ShowResult(){
 		CarObj.SetBooster (0f);
 		// The distance sent to the results screen is the car's forward position, rounded up.
-		int flashNumber = Mathf.CeilToInt (CarObj.transform.localPosition.z);
-		UIManager.Instance.OpenResult (flashNumber);
+		int distance = Mathf.CeilToInt (CarObj.transform.localPosition.z);
+		UIManager.Instance.OpenResult (distance);
 		GameManager.Instance.PauseSound (CarObj.gameObject, true);
 		if (CarObj.transform.FindChild ("fire_effect") != null) {
 			Destroy (CarObj.transform.FindChild ("fire_effect").gameObject);

@@ -48,19 +48,19 @@ public class FallinObstacle : MonoBehaviour {
         targetColor = fallinObj.sprite.color;
         targetPos = fallinObj.transform.localPosition;
 
-        Vector3 obj = fallinObj.transform.localPosition;
+        Vector3 pos = fallinObj.transform.localPosition;
         // Resting height grows with the tilt angle: at 45 degrees sin(90) is 1, so y = height +
         // heightMin = 0.9.
-        targetPos = new Vector3(obj.x, Mathf.Sin(Mathf.Abs(targetAngle.z) / 180 * Mathf.PI * 2) * height + heightMin, obj.z);
+        targetPos = new Vector3(pos.x, Mathf.Sin(Mathf.Abs(targetAngle.z) / 180 * Mathf.PI * 2) * height + heightMin, pos.z);
 
         // Nearly level drops of 5 degrees or less keep the crack where it was placed.
         if (Mathf.Abs(targetAngle.z) > 5)
         {
-            obj = crackObj.transform.localPosition;
+            pos = crackObj.transform.localPosition;
             if (targetAngle.z < 0)
-                crackObj.transform.localPosition = new Vector3(Mathf.Cos(targetAngle.z / 180 * Mathf.PI) * crackPos, obj.y, obj.z);
+                crackObj.transform.localPosition = new Vector3(Mathf.Cos(targetAngle.z / 180 * Mathf.PI) * crackPos, pos.y, pos.z);
             else
-                crackObj.transform.localPosition = new Vector3(Mathf.Cos(targetAngle.z / 180 * Mathf.PI) * -crackPos, obj.y, obj.z);
+                crackObj.transform.localPosition = new Vector3(Mathf.Cos(targetAngle.z / 180 * Mathf.PI) * -crackPos, pos.y, pos.z);
         }
         fallinObj.transform.localPosition = new Vector3(targetPos.x, startHeight, targetPos.z);
         fallinObj.transform.localEulerAngles = Vector3.zero;

@@ -70,7 +70,7 @@ public class ObjectManager : MonoBehaviour {
 
         foreach(KeyValuePair<string, List<Obstacle>> pair in enableList) {
             for (int i = 0; i < pair.Value.Count; i++) {
-                Obstacle obs = (Obstacle)pair.Value[i];
+                Obstacle obs = pair.Value[i];
                 // A hit obstacle keeps its own alpha so fading the road does not override it.
                 if (obs.isCarHit) continue;
                 Color imgColor = obs.sprite.color;
@@ -80,7 +80,7 @@ public class ObjectManager : MonoBehaviour {
 
         foreach(KeyValuePair<string, List<FallinObstacle>> pair in enableFallinList) {
             for (int i = 0; i < pair.Value.Count; i++) {
-                FallinObstacle obs = (FallinObstacle)pair.Value[i];
+                FallinObstacle obs = pair.Value[i];
                 // Both the falling body and its crack sprite take the new alpha, so they fade
                 // together.
                 if (obs.fallinObj.isCarHit) continue;
@@ -170,7 +170,7 @@ public class ObjectManager : MonoBehaviour {
                 go.transform.parent = transform;
                 // The copy takes the prefab's local position, so its y stays the prefab's height
                 // when later placement sets only x and z.
-                go.transform.localPosition = (Vector3)obj.transform.localPosition;
+                go.transform.localPosition = obj.transform.localPosition;
                 go.SetActive(false);
                 disableObjList.Add(go);
             }
@@ -440,9 +440,7 @@ public class ObjectManager : MonoBehaviour {
             obs.fallinObj.GetComponent<Collider>().enabled = true;
         }
         obs.gameObject.SetActive(true);
-        Vector3 pos = new Vector3();
-        
-        obs.transform.localPosition = new Vector3(objData.x, pos.y, objData.y);
+        obs.transform.localPosition = new Vector3(objData.x, 0, objData.y);
         obs.transform.localEulerAngles = Vector3.zero;
 
 		Color imgColor = obs.fallinObj.sprite.color;

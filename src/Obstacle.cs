@@ -57,12 +57,12 @@ public class Obstacle : MonoBehaviour {
 		GameManager.Instance.RemoveTweenObject(transform);
 		Vector3 orgPos = transform.localPosition;
 		// Pushes sideways by how far off centre it is: at x = 0 the angle is 0, so all of
-		// blowPower goes up (newZ) and none sideways; at x = roadWidth the angle is 90 degrees, so
+		// blowPower goes up (newY) and none sideways; at x = roadWidth the angle is 90 degrees, so
 		// it all goes sideways.
 		float newX = orgPos.x + DriveManager.Instance.CarObj.bomb.blowPower * Mathf.Sin (orgPos.x / DriveManager.Instance.roadWidth * 90f * Mathf.Deg2Rad);
-		float newZ = orgPos.y + DriveManager.Instance.CarObj.bomb.blowPower * Mathf.Cos (orgPos.x / DriveManager.Instance.roadWidth * 90f * Mathf.Deg2Rad);
+		float newY = orgPos.y + DriveManager.Instance.CarObj.bomb.blowPower * Mathf.Cos (orgPos.x / DriveManager.Instance.roadWidth * 90f * Mathf.Deg2Rad);
 		// The object is removed only when this 1.2 second tween completes.
-		HOTween.To(transform, 1.2f, new TweenParms().Prop("localPosition", new Vector3(newX, newZ, orgPos.z))
+		HOTween.To(transform, 1.2f, new TweenParms().Prop("localPosition", new Vector3(newX, newY, orgPos.z))
 		                           .Prop("localRotation", new Vector3(0f, 0f, Random.Range(0f, 360f)))
 		                           .Ease(EaseType.EaseOutCirc).OnComplete(actuallyDestroy));
 	}

@@ -121,12 +121,12 @@ public class PopupPause : Popup
 	{
 		// Steps the enum by one. A value out of range matches no case in SetControl, so nothing
 		// moves.
-		SetControl((ControlType)((int)(GameManager.Instance.controlType - 1)));
+		SetControl(GameManager.Instance.controlType - 1);
 	}
 
 	public void onControlRight()
 	{
-		SetControl((ControlType)((int)(GameManager.Instance.controlType + 1)));
+		SetControl(GameManager.Instance.controlType + 1);
 	}
 
 	private void InitControl()

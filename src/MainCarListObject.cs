@@ -195,17 +195,16 @@ public class MainCarListObject : MonoBehaviour {
 
     if (GameManager.Instance.currentCar != null) {
 			
-			int tempIndex = GetIndex(GameManager.Instance.currentCar.carId);
+			int targetIndex = GetIndex(GameManager.Instance.currentCar.carId);
 
-			GameManager.DebugLog("carlist SetList tempIndex = " + tempIndex + "//" + GameManager.Instance.currentCar.carId + "||" + prevIndex);
+			GameManager.DebugLog("carlist SetList targetIndex = " + targetIndex + "//" + GameManager.Instance.currentCar.carId + "||" + prevIndex);
 
 			// Only scrolls forward. OnBtnRight is pressed 0.02 s apart, once for each step from the
-			// centred index to tempIndex.
-			if (GetIndex(currentCarSelectNum) < tempIndex) {
-				int i = tempIndex;
-				GameManager.DebugLog(i + "//" + GetTransform(i - 1));
+			// centred index to targetIndex.
+			if (GetIndex(currentCarSelectNum) < targetIndex) {
+				GameManager.DebugLog(targetIndex + "//" + GetTransform(targetIndex - 1));
 
-				StartCoroutine(MoveList(GetIndex(currentCarSelectNum), i - 1));
+				StartCoroutine(MoveList(GetIndex(currentCarSelectNum), targetIndex - 1));
 			}
 		}
   }

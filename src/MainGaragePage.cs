@@ -80,7 +80,7 @@ public class MainGaragePage : MonoBehaviour {
 	public void TestResetCarItem(){
 		GameManager.Instance.playerData.hasItem.Clear();
 		GameManager.Instance.SavePlayerData();
-		((MainManager)MainManager.Instance).init();
+		MainManager.Instance.init();
 	}
 
 	public void SetText(){
@@ -305,7 +305,7 @@ public class MainGaragePage : MonoBehaviour {
 	/// then the final sprite appears.
 	/// </summary>
 	void EngineStartEffect(){
-		if(engineStartEffectCount == ((MainManager)MainManager.Instance).engineEffectTotalcount){
+		if(engineStartEffectCount == MainManager.Instance.engineEffectTotalcount){
 			btnStartSprite.spriteName = "btn_start_225x224_3";
 			btnStartSprite.MakePixelPerfect();
 			engineStartEffectCount++;
@@ -313,10 +313,10 @@ public class MainGaragePage : MonoBehaviour {
 		}
 		btnStartSprite.spriteName = "btn_start_225x224_2";
 		btnStartSprite2.gameObject.SetActive(true);
-		HOTween.To(btnStartSprite2,((MainManager)MainManager.Instance).engineEffectTime, new TweenParms().Prop("alpha",engineStartEffectCount % 2 == 0 ? 1f:0).Ease(engineStartEffectCount % 2 == 0 ? EaseType.EaseOutCirc:EaseType.EaseInCirc));
+		HOTween.To(btnStartSprite2,MainManager.Instance.engineEffectTime, new TweenParms().Prop("alpha",engineStartEffectCount % 2 == 0 ? 1f:0).Ease(engineStartEffectCount % 2 == 0 ? EaseType.EaseOutCirc:EaseType.EaseInCirc));
 		btnStartSprite.MakePixelPerfect();
 		engineStartEffectCount++;
-		Invoke("EngineStartEffect",((MainManager)MainManager.Instance).engineEffectTime);
+		Invoke("EngineStartEffect",MainManager.Instance.engineEffectTime);
 		
 	}
 	

@@ -38,12 +38,12 @@ public class PopupMessageSmall : MonoBehaviour
 		int width = (int)label.printedSize.x;
 		if (width > 216)
 		{
-			sprite.width += (int)(width - 216f);
+			sprite.width += width - 216;
 		}
 		int height = (int)label.printedSize.y;
 		if (height > 28)
 		{
-			sprite.height += (int)(height - 28f);
+			sprite.height += height - 28;
 		}
 	}
 }

@@ -13,10 +13,6 @@ public class PopupSettingLocale : Popup
 
     private List<List<LocaleKey>> flagDatas = new List<List<LocaleKey>> ();
 
-    public PopupSettingLocale ()
-    {
-    }
-
     public void SetFlag ()
     {
         titleLabel.text = GameManager.Instance.GetTextKey ("option_flag");

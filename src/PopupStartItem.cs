@@ -76,8 +76,6 @@ public class PopupStartItem : Popup
     private int itemCoinWiper1 = 0;
     private int itemCoinWiper2 = 0;
 
-    private static Dictionary<string, int> dk;
-
     #endregion
 
 

@@ -72,8 +72,8 @@ public class RankingListItem : ListItem {
 		}
 		
 		// Daily rankings show the score as metres, others as kills, both floored and grouped, e.g.
-		// 12345.6 becomes "12,345 m".
-		recordLabel.text = rankType == RankingType.DAILY ? string.Format("{0:n0}", Mathf.FloorToInt((float)data.score)) + " m" : string.Format("{0:n0}", Mathf.FloorToInt((float)data.score)) + " Kill";
+		// 12345 becomes "12,345 m".
+		recordLabel.text = rankType == RankingType.DAILY ? string.Format("{0:n0}", Mathf.FloorToInt(data.score)) + " m" : string.Format("{0:n0}", Mathf.FloorToInt(data.score)) + " Kill";
 		localeSprite.spriteName = data.flag;
 	}
 }

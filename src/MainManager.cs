@@ -825,13 +825,11 @@ public class MainManager : MonoBehaviour {
 	public UILabel toggleNameLabel;
 
 	/// <summary>
-	/// Flips the page: CityShop goes to enum value 1 and the others go to 0, which relies on the
-	/// MainPage values for Garrage and CityShop.
+	/// Flips the page: CityShop goes to Garrage and the others go to CityShop.
 	/// </summary>
 	public void ToggleGarageCity()
 	{
-		int value = currentMainPage == MainPage.CityShop ? 1 : 0;
-		SetPage((MainPage)(value));
+		SetPage(currentMainPage == MainPage.CityShop ? MainPage.Garrage : MainPage.CityShop);
 	}
 
 	void SetToggleButton()

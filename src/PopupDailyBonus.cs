@@ -124,23 +124,23 @@ public class PopupDailyBonus : Popup
 	/// </summary>
 	private List<UIWidget> GetSprites(Transform tr)
 	{
-		List<UIWidget> _refleashList = new List<UIWidget>();
+		List<UIWidget> widgets = new List<UIWidget>();
 		                            
 		foreach(Transform t in tr)
 		{
 			UIWidget s = t.GetComponent<UIWidget>();                          
 			if(s != null)
 			{
-				_refleashList.Add(s);
+				widgets.Add(s);
 			}
 			
 			if(t.childCount > 0)
 			{
-			    _refleashList.AddRange(GetSprites(t));
+			    widgets.AddRange(GetSprites(t));
 			}
 		}
 		
-		return _refleashList;	
+		return widgets;	
 	}
 	
 	public override void Awake()

@@ -225,7 +225,7 @@ public class PopupSettings : Popup
     public void OnLanguage ()
     {
         Locale locale;
-        if ((int)GameManager.Instance.locale < 3) {
+        if (GameManager.Instance.locale < Locale.ID) {
             locale = GameManager.Instance.locale + 1;
         } else {
             locale = Locale.EN;

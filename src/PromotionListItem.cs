@@ -15,15 +15,13 @@ public class PromotionListItem : ListItem {
 	{
 		thisData = data;
 		
-		Texture2D texture = PromotionProtocol.Instance.GetIconTexture(this, data.icon);
-		
-		iconTexture.mainTexture = texture;
+		iconTexture.mainTexture = PromotionProtocol.Instance.GetIconTexture(this, data.icon);
 		nameLabel.text = data.name;
 		// Rewards show 100 coins by default and 10 for the ad offer.
-		coinLabel.text = 100.ToString();
+		coinLabel.text = PromotionProtocol.rewardCoin.ToString();
 		if(data.key == "ad")
 		{
-			coinLabel.text = 10.ToString();
+			coinLabel.text = PromotionProtocol.adViewRewardCoin.ToString();
 			if(!PromotionProtocol.Instance.CheckViewAdvertise())
 			{
 				// While the ad cooldown runs, the countdown replaces the description.

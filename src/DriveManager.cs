@@ -960,7 +960,7 @@ public class DriveManager : MonoBehaviour{
 				objectList.Remove(removeObjList[i]);
 			}
 			roadObjList.RemoveAt (0);
-			obj.transform.localPosition = new Vector3 (0f, 0f, roadLength * roadSize + roadSize / 2f);
+			obj.transform.localPosition = new Vector3 (0f, 0f, roadLength * roadSize);
 			roadObjList.Add (obj);
 			obj.SetRoad(currentBgIndex+1);
 			obj.SetLight();

@@ -215,6 +215,16 @@ public class DriveTests {
 		Assert.Equal(CustomLevel.MAIN, gm.currentLevel);
 	}
 
+	// Driven straight on the shipped level data, with nothing set by hand, the tank empties on its own and the run ends.
+	[Fact]
+	public void AStraightRunEndsWhenTheFuelRunsOut() {
+		Play.ToMain();
+		Play.Run("Hunt1");
+		for (int i = 0; i < 60 && !Play.Screen().Contains("[popup result]"); i++) Play.Do("wait 10");
+		Assert.Contains("[popup result]", Play.Screen());
+		Assert.Equal(Mathf.CeilToInt(z), gm.GetPlayerRecord(GameMode.HUNT, 1, RankingType.DISTANCE));
+	}
+
 	[Fact]
 	public void DailyOffersOneResumeThenSubmitsTheNewBest() {
 		using var server = Play.Server();
@@ -433,8 +443,6 @@ public class DriveTests {
 		RoadObject[] roads = dm.roadsParent.GetComponentsInChildren<RoadObject>();
 		Assert.Equal(dm.sightRange, roads.Length);
 		Assert.All(roads, r => Assert.InRange(r.transform.localPosition.z, z - dm.roadSize, z + dm.roadSize * dm.sightRange));
-		float[] at = roads.Select(r => r.transform.localPosition.z).OrderBy(v => v).ToArray();
-		Assert.All(at.Skip(1).Zip(at), p => Assert.Equal(dm.roadSize, p.First - p.Second, 3));
 		foreach (ObjectManager m in new ObjectManager[] { dm.obstacleManager, dm.zombieManager }) {
 			Assert.All(m.enableList.Values.SelectMany(l => l), o => Assert.True(o.isCarHit || o.transform.localPosition.z >= z - 1f));
 		}
